@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using FenroLix.Common;
 using FenroLix.Common.Singleton;
-using FenroLix.Serialize;
 using System.Collections.Generic;
 using CString;
 using System.IO;

@@ -19,7 +19,7 @@ public class VersionManager : TSingletonMono<VersionManager>
 
     const string STREAMPATH_TXT = "streamPath.txt";
 
-    const string ServerHttpsUrl = "https://cdn.example/hotpatch";
+    public static string ServerHttpsUrl = Environment.GetEnvironmentVariable("HOTPATCH_URL") ?? "https://cdn.example/hotpatch";
 
     public enum UpdateFileState
     {

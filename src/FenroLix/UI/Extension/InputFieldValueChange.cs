@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using LuaInterface;
 namespace FenroLix.UI.Extension
 {
+    using CString;
     public class InputFieldValueChange : MonoBehaviour
     {
         private InputField input;

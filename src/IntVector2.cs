@@ -1,0 +1,19 @@
+/// <summary>
+/// A pair of integers, such as a column and row count.
+/// </summary>
+public struct IntVector2
+{
+    public int x;
+    public int y;
+
+    public IntVector2(int x, int y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+
+    public override string ToString()
+    {
+        return string.Format("({0}, {1})", x, y);
+    }
+}

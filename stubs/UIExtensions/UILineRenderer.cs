@@ -1,0 +1,59 @@
+// Stand-in for the Unity UI Extensions UILineRenderer (package not available here): a Graphic that builds one quad per line segment.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.UI.Extensions
+{
+    public class UILineRenderer : MaskableGraphic
+    {
+        [SerializeField] Vector2[] m_points = new Vector2[0];
+        [SerializeField] float lineThickness = 2f;
+        [SerializeField] bool relativeSize;
+        [SerializeField] bool lineList;
+
+        // Points are relative to the rect's bottom-left corner (as fractions of its size when RelativeSize is on).
+        public Vector2[] Points
+        {
+            get { return m_points; }
+            set
+            {
+                if (m_points == value) return;
+                m_points = value ?? new Vector2[0];
+                SetAllDirty();
+            }
+        }
+
+        public float LineThickness { get { return lineThickness; } set { lineThickness = value; SetAllDirty(); } }
+        public bool RelativeSize { get { return relativeSize; } set { relativeSize = value; SetAllDirty(); } }
+
+        // Separate segments from point pairs (0-1, 2-3, ...) instead of one connected line.
+        public bool LineList { get { return lineList; } set { lineList = value; SetAllDirty(); } }
+
+        // Removes every point.
+        public void Clear() { Points = new Vector2[0]; }
+
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+            if (m_points == null || m_points.Length < 2) return;
+            Rect r = GetPixelAdjustedRect();
+            Vector2 scale = relativeSize ? new Vector2(r.width, r.height) : Vector2.one;
+            Vector2 offset = new Vector2(r.xMin, r.yMin);
+            Color32 c = color;
+            int step = lineList ? 2 : 1;
+            for (int i = 0; i + 1 < m_points.Length; i += step)
+            {
+                Vector2 a = offset + Vector2.Scale(m_points[i], scale), b = offset + Vector2.Scale(m_points[i + 1], scale);
+                Vector2 dir = (b - a).normalized;
+                Vector2 n = new Vector2(-dir.y, dir.x) * (lineThickness * 0.5f);
+                int s = vh.currentVertCount;
+                vh.AddVert(a - n, c, new Vector2(0f, 0f));
+                vh.AddVert(a + n, c, new Vector2(0f, 1f));
+                vh.AddVert(b + n, c, new Vector2(1f, 1f));
+                vh.AddVert(b - n, c, new Vector2(1f, 0f));
+                vh.AddTriangle(s, s + 1, s + 2);
+                vh.AddTriangle(s + 2, s + 3, s);
+            }
+        }
+    }
+}

@@ -1,0 +1,133 @@
+// Stand-in for Unity's UnityEngine.Rect (engine not available here): 2D rectangle by position and size.
+using System;
+
+namespace UnityEngine
+{
+    public struct Rect : IEquatable<Rect>
+    {
+        float m_X;
+        float m_Y;
+        float m_Width;
+        float m_Height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            m_X = x;
+            m_Y = y;
+            m_Width = width;
+            m_Height = height;
+        }
+
+        public Rect(Vector2 position, Vector2 size)
+            : this(position.x, position.y, size.x, size.y)
+        {
+        }
+
+        public Rect(Rect source)
+            : this(source.x, source.y, source.width, source.height)
+        {
+        }
+
+        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
+        {
+            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
+        }
+
+        public void Set(float x, float y, float width, float height)
+        {
+            m_X = x;
+            m_Y = y;
+            m_Width = width;
+            m_Height = height;
+        }
+
+        public float x { get { return m_X; } set { m_X = value; } }
+        public float y { get { return m_Y; } set { m_Y = value; } }
+        public float width { get { return m_Width; } set { m_Width = value; } }
+        public float height { get { return m_Height; } set { m_Height = value; } }
+
+        public Vector2 position
+        {
+            get { return new Vector2(m_X, m_Y); }
+            set { m_X = value.x; m_Y = value.y; }
+        }
+
+        public Vector2 size
+        {
+            get { return new Vector2(m_Width, m_Height); }
+            set { m_Width = value.x; m_Height = value.y; }
+        }
+
+        public Vector2 center
+        {
+            get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); }
+            set { m_X = value.x - m_Width / 2f; m_Y = value.y - m_Height / 2f; }
+        }
+
+        public Vector2 min
+        {
+            get { return new Vector2(xMin, yMin); }
+            set { xMin = value.x; yMin = value.y; }
+        }
+
+        public Vector2 max
+        {
+            get { return new Vector2(xMax, yMax); }
+            set { xMax = value.x; yMax = value.y; }
+        }
+
+        // Setting a min edge keeps the opposite edge where it is.
+        public float xMin
+        {
+            get { return Math.Min(m_X, m_X + m_Width); }
+            set { float old = xMax; m_X = value; m_Width = old - m_X; }
+        }
+
+        public float yMin
+        {
+            get { return Math.Min(m_Y, m_Y + m_Height); }
+            set { float old = yMax; m_Y = value; m_Height = old - m_Y; }
+        }
+
+        public float xMax
+        {
+            get { return Math.Max(m_X, m_X + m_Width); }
+            set { m_Width = value - m_X; }
+        }
+
+        public float yMax
+        {
+            get { return Math.Max(m_Y, m_Y + m_Height); }
+            set { m_Height = value - m_Y; }
+        }
+
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            return Contains(new Vector2(point.x, point.y));
+        }
+
+        public bool Overlaps(Rect other)
+        {
+            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+        }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+        public bool Equals(Rect other) { return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height); }
+        public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+
+        public override string ToString()
+        {
+            return "(x:" + Mathf.Fmt(x) + ", y:" + Mathf.Fmt(y) + ", width:" + Mathf.Fmt(width) + ", height:" + Mathf.Fmt(height) + ")";
+        }
+    }
+}

@@ -104,12 +104,12 @@ public class LuaManager : TSingleton<LuaManager>
         }
     }
 
-    LuaFunction GetFunction(string funcName)
+    LuaFunction GetFunction(string funcName, params object[] args)
     {
         LuaFunction func = lua != null ? lua.GetFunction(funcName, false) : null;
         if (func == null)
         {
-            Debug.LogWarning("lua function not found: " + funcName);
+            Debug.LogWarning(string.Format("lua function not found: {0}({1})", funcName, string.Join(", ", args)));
         }
         return func;
     }
@@ -126,7 +126,7 @@ public class LuaManager : TSingleton<LuaManager>
 
     public void Call<T>(string funcName, T arg)
     {
-        LuaFunction func = GetFunction(funcName);
+        LuaFunction func = GetFunction(funcName, arg);
         if (func != null)
         {
             func.Call<T>(arg);
@@ -136,7 +136,7 @@ public class LuaManager : TSingleton<LuaManager>
 
     public void Call<T1, T2>(string funcName, T1 arg1, T2 arg2)
     {
-        LuaFunction func = GetFunction(funcName);
+        LuaFunction func = GetFunction(funcName, arg1, arg2);
         if (func != null)
         {
             func.Call<T1, T2>(arg1, arg2);

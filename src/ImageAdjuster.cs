@@ -31,11 +31,11 @@ public class ImageAdjuster : MonoBehaviour
             tmpVect2.y = anchors.y / parentRect.rect.height;
             thisRect.anchorMin = tmpVect2;
 
-            // The normalized size is width times baseScale over the parent width, times
+            // The normalized size is width times baseScale over the parent width, divided by
             // pixelsPerUnit. For example, 100 px wide, a 1.0 scale, a 400-wide parent and 1 ppu
             // span 0.25 of the parent.
-            tmpVect2.x = width * baseScale.x / parentRect.rect.width * image.pixelsPerUnit;
-            tmpVect2.y = height * baseScale.y / parentRect.rect.height * image.pixelsPerUnit;
+            tmpVect2.x = width * baseScale.x / parentRect.rect.width / image.pixelsPerUnit;
+            tmpVect2.y = height * baseScale.y / parentRect.rect.height / image.pixelsPerUnit;
             thisRect.anchorMax = tmpVect2 + thisRect.anchorMin;
 
             // The offsets are zeroed so the rect matches the anchor box exactly. Otherwise

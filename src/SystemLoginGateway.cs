@@ -113,14 +113,12 @@ public class SystemLoginGateway : TSingleton<SystemLoginGateway>
         {
             //登陆成功
 
-            this.uuid = result["uuid"].ToString();
-            this.userId = result["userId"].ToString();
+            this.uuid = result["uuid"].Value;
+            this.userId = result["userId"].Value;
             // "time" is read as a 64-bit value and "check" as a 16-bit value, so they pass to Lua
             // as long and short.
             this.time = result["time"].AsInt64;
             this.sessionKey = result["check"].AsShort;
-            // Value gives the plain string, whereas ToString on the uuid and userId nodes keeps
-            // the JSON form of the node.
             this.socketIp = result["ip"].Value;
             this.socketPort = result["port"].AsInt;
 

@@ -25,11 +25,9 @@ public class UnityWebViewHelper: TSingletonMono<UnityWebViewHelper>
         var obj = new GameObject();
         obj.transform.SetParent(transform);
         uniWebView = obj.AddComponent<UniWebView>();
-        // OnPageFinished is added twice, so every finished page is logged twice; the matching
-        // removals also come in pairs.
         uniWebView.OnPageFinished += OnPageFinished;
         uniWebView.OnPageStarted += OnPageStarted;
-        uniWebView.OnPageFinished += OnPageFinished;
+        uniWebView.OnMessageReceived += OnMessageReceived;
         uniWebView.OnKeyCodeReceived += OnKeyCodeReceived;
         uniWebView.OnPageErrorReceived += OnPageErrorReceived;
         uniWebView.OnShouldClose += OnShouldClose;
@@ -84,7 +82,7 @@ public class UnityWebViewHelper: TSingletonMono<UnityWebViewHelper>
         // view delivers no further events here.
         uniWebView.OnPageFinished -= OnPageFinished;
         uniWebView.OnPageStarted -= OnPageStarted;
-        uniWebView.OnPageFinished -= OnPageFinished;
+        uniWebView.OnMessageReceived -= OnMessageReceived;
         uniWebView.OnKeyCodeReceived -= OnKeyCodeReceived;
         uniWebView.OnPageErrorReceived -= OnPageErrorReceived;
         uniWebView.OnShouldClose -= OnShouldClose;
@@ -134,7 +132,7 @@ public class UnityWebViewHelper: TSingletonMono<UnityWebViewHelper>
 
         uniWebView.OnPageFinished -= OnPageFinished;
         uniWebView.OnPageStarted -= OnPageStarted;
-        uniWebView.OnPageFinished -= OnPageFinished;
+        uniWebView.OnMessageReceived -= OnMessageReceived;
         uniWebView.OnKeyCodeReceived -= OnKeyCodeReceived;
         uniWebView.OnPageErrorReceived -= OnPageErrorReceived;
         uniWebView.OnShouldClose -= OnShouldClose;

@@ -210,7 +210,7 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
     {
         if (MainRoot != null)
             return;
-        MainRoot = GameObject.Instantiate(FenroLix.Common.Singleton.TSingletonMono<ResourceManager>.Instance.LoadGameObject("Prefab/UI/UIRoot/UGUI_MainRoot"));
+        MainRoot = FenroLix.Common.Singleton.TSingletonMono<ResourceManager>.Instance.LoadGameObject("Prefab/UI/UIRoot/UGUI_MainRoot");
         MainRoot.name = "UGUI_MainRoot";
         MainRoot.transform.parent = this.gameObject.transform;
         var it = nodeConfig.GetEnumerator();

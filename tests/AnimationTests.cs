@@ -97,6 +97,7 @@ public class AnimationTests : GameTest
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "liuhai_open.anim"), "");
         File.WriteAllText(Path.Combine(dir, "liuhai_close.anim"), "");
+        File.WriteAllText(Path.Combine(dir, "liuhai_wide.anim"), "");
         GameObject go = new GameObject("liuhai");
         UILiuHaiAnimPlayer player = go.AddComponent<UILiuHaiAnimPlayer>();
         Animation anim = go.GetComponent<Animation>();
@@ -114,5 +115,7 @@ public class AnimationTests : GameTest
         player.PlayOpen("UI/t5anim/liuhai_open");
         Assert.True(anim.enabled);
         Assert.True(anim["liuhai_open"].enabled);
+        player.PlayOpen("UI/t5anim/LiuHai_Wide");
+        Assert.True(anim["LiuHai_Wide"].enabled);
     }
 }

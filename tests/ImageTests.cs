@@ -117,6 +117,11 @@ public class ImageTests : GameTest
         adj.SetNativeSize();
         Assert.Equal(new Vector2(0.5f, 0.5f), rt.anchorMin);
         Assert.Equal(new Vector2(0.75f, 0.75f), rt.anchorMax);
+        img.sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f), 200f);
+        adj.anchors = new Vector2(200, 100);
+        Assert.Equal(new Vector2(50, 25), rt.rect.size);
+        adj.SetNativeSize();
+        Assert.Equal(new Vector2(50, 25), rt.rect.size);
 
         adj.scale = -2f;
         Assert.Equal(new Vector3(-2, 2, 2), rt.localScale);

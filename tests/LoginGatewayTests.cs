@@ -39,7 +39,7 @@ public class LoginGatewayTests : GameTest
             GameLoginState state = new GameLoginState(new GameStateController(), GameStateEnum.Login);
             Login(server);
             Assert.True(RunUntil(() => { state.Update(Time.deltaTime); return Lua["T2Ok"] != null; }));
-            Assert.Equal("1|42|\"u-7\"|1700000000123|513|127.0.0.1|9001", Lua["T2Ok"]);
+            Assert.Equal("1|42|u-7|1700000000123|513|127.0.0.1|9001", Lua["T2Ok"]);
             Assert.Null(Lua["T2Fail"]);
             Assert.Contains("openid=tester", form);
             Assert.Contains("type=android", form);

@@ -76,4 +76,16 @@ public class MessageTests : GameTest
         UMessagePool.Instance.PutMsg(again);
         UMessagePool.Instance.PutMsg(other);
     }
+
+    /// <summary>Returning more buffers than the limit keeps exactly max of them.</summary>
+    [Fact]
+    public void BufferPoolKeepsExactlyMax()
+    {
+        UMessagBufferPool pool = UMessagBufferPool.Instance;
+        byte[][] given = Enumerable.Range(0, pool.max * 2 + 2).Select(i => pool.GetBuffer()).ToArray();
+        Array.ForEach(given, pool.PutBuffer);
+        byte[][] back = Enumerable.Range(0, pool.max + 1).Select(i => pool.GetBuffer()).ToArray();
+        Assert.Equal(pool.max, back.Count(given.Contains));
+        Array.ForEach(back, pool.PutBuffer);
+    }
 }

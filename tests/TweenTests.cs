@@ -41,6 +41,7 @@ public class TweenTests : GameTest
         RectTransform rt = UI("panel", parent, new Vector2(200, 100));
         rt.anchorMin = Vector2.zero;
         rt.anchorMax = Vector2.one;
+        rt.pivot = new Vector2(0, 1);
         Lua.GetFunction("t5_move").Call(rt.gameObject);
         Assert.Equal(new Vector2(0.5f, 0.5f), rt.anchorMax);
         Assert.Equal(new Vector2(-40, 0), rt.anchoredPosition);
@@ -53,6 +54,8 @@ public class TweenTests : GameTest
         Frames(20);
         Assert.Equal(100f, rt.anchoredPosition.x, 3);
         Assert.Equal(50f, rt.anchoredPosition.y, 3);
+        Assert.Equal(200f, rt.rect.width, 3);
+        Assert.Equal(100f, rt.rect.height, 3);
         Assert.Equal(1, LuaInt("t5_moved"));
     }
 

@@ -36,6 +36,7 @@ public class UiInitTests : GameTest
         Assert.Equal("TopLayer", Init.GetUINode(uGUI_Init.UINodeEnum.MainUIRootTopLayer).name);
         Assert.Same(Init.BackMask, root.Find("MainUIRoot/BtmLayer/UIBackMask").gameObject);
         Assert.NotNull(Init.uiCamera.cam);
+        Assert.Same(Init.uiCamera.gameObject, GameObject.Find("UICamera"));
         Assert.NotNull(Init.uiTopCamera.cam);
         Assert.NotNull(Init.headCamera);
     }

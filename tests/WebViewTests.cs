@@ -32,6 +32,7 @@ public class WebViewTests : GameTest
             UniWebView view = Helper.GetWebView();
             Assert.True(view.Visible);
             Assert.True(RunUntil(() => log.ToString().Contains("OnPageFinished statusCode:200,url:" + server.Url + "/page")));
+            Assert.Single(log.ToString().Split('\n'), l => l.Contains("OnPageFinished"));
             Assert.Contains("OnPageStarted url:" + server.Url + "/page", log.ToString());
             Helper.OpenUrl(server.Url + "/missing");
             Assert.True(RunUntil(() => log.ToString().Contains("OnPageFinished statusCode:404")));

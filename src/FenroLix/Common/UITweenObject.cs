@@ -131,7 +131,7 @@ namespace FenroLix.Common
                 // The offsets are measured from the anchors. With pivot 0.5 and size 200x100, a
                 // pos of (10,0) gives offsetMin (-90,-50) and offsetMax (110,50).
                 rt.offsetMin = new Vector2(pos.x - rectSize.x * pivot.x, pos.y - rectSize.y * pivot.y);
-                rt.offsetMax = new Vector2(pos.x + rectSize.x * pivot.x, pos.y + rectSize.y * pivot.y);
+                rt.offsetMax = new Vector2(pos.x + rectSize.x * (1 - pivot.x), pos.y + rectSize.y * (1 - pivot.y));
             }
         }
 

@@ -56,7 +56,7 @@ namespace FenroLix.Network
             {
                 // Buffers returned beyond the limit are not kept and are left to the garbage
                 // collector.
-                if (pool.Count > max)
+                if (pool.Count >= max)
                 {
                     return;
                 }

@@ -33,7 +33,7 @@ namespace FenroLix.UI.Extension
                     animClipDict.Add(clipName, clip);
                     anim.AddClip(clip, clipName);
                 }
-                anim[clip.name].normalizedTime = 0;
+                anim[clipName].normalizedTime = 0;
                 anim.Play(clipName);
                 return true;
             }

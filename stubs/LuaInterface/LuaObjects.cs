@@ -112,24 +112,9 @@ namespace LuaInterface
             Run(new object[] { arg1, arg2 }, false, null);
         }
 
-        public void Call<T1, T2, T3>(T1 arg1, T2 arg2, T3 arg3)
-        {
-            Run(new object[] { arg1, arg2, arg3 }, false, null);
-        }
-
         public R Invoke<R>()
         {
             return ToLua.ConvertTo<R>(Run(null, true, typeof(R)));
-        }
-
-        public R Invoke<T1, R>(T1 arg1)
-        {
-            return ToLua.ConvertTo<R>(Run(new object[] { arg1 }, true, typeof(R)));
-        }
-
-        public R Invoke<T1, T2, R>(T1 arg1, T2 arg2)
-        {
-            return ToLua.ConvertTo<R>(Run(new object[] { arg1, arg2 }, true, typeof(R)));
         }
     }
 
@@ -155,23 +140,6 @@ namespace LuaInterface
         {
             get { return luaState.GetField(Ref, key); }
             set { luaState.SetField(Ref, key, value); }
-        }
-
-        public object this[int index]
-        {
-            get { return luaState.GetField(Ref, index); }
-            set { luaState.SetField(Ref, index, value); }
-        }
-
-        public LuaFunction GetLuaFunction(string name)
-        {
-            object v = this[name];
-            LuaFunction f = v as LuaFunction;
-            if (f == null && v is IDisposable)
-            {
-                ((IDisposable)v).Dispose();
-            }
-            return f;
         }
 
         // A snapshot of the table's pairs (raw traversal); numbers come as double, tables as LuaTable.
@@ -208,11 +176,6 @@ namespace LuaInterface
             this.entries = entries;
         }
 
-        public int Count
-        {
-            get { return entries.Count; }
-        }
-
         public IEnumerator<DictionaryEntry> GetEnumerator()
         {
             return entries.GetEnumerator();
@@ -238,11 +201,6 @@ namespace LuaInterface
         {
             buffer = buf;
         }
-
-        public int Length
-        {
-            get { return buffer == null ? 0 : buffer.Length; }
-        }
     }
 
     // Finds Lua files: "A.B" (or "A/B.lua") is looked up as A/B.lua under each search path; a search
@@ -263,14 +221,6 @@ namespace LuaInterface
                 return instance;
             }
             set { instance = value; }
-        }
-
-        public void AddSearchPath(string path)
-        {
-            if (!string.IsNullOrEmpty(path) && !searchPaths.Contains(path))
-            {
-                searchPaths.Add(path);
-            }
         }
 
         public virtual string FindFile(string fileName)

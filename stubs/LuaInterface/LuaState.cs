@@ -361,21 +361,6 @@ return { wrap = wrap, newclass = newclass, getpath = getpath, setpath = setpath,
             Execute(code, "@" + fileName);
         }
 
-        public void Require(string fileName)
-        {
-            int top = Lua.GetTop();
-            lua.GetGlobal("require");
-            LuaDLL.lua_pushstring(L, fileName);
-            try
-            {
-                CallTop(1, 0);
-            }
-            finally
-            {
-                lua.SetTop(top);
-            }
-        }
-
         void PushPath(string fullPath)
         {
             PushRef(getpathRef);
@@ -498,11 +483,6 @@ return { wrap = wrap, newclass = newclass, getpath = getpath, setpath = setpath,
             {
                 lua.SetTop(top);
             }
-        }
-
-        public void Collect()
-        {
-            Lua.GarbageCollector(LuaGC.Collect, 0);
         }
 
         public void CheckTop()

@@ -1,7 +1,5 @@
 // Stand-in for ToLua's LuaInterface.ToLua and TypeChecker (tolua runtime not available here): value conversion between C# and the Lua stack.
 using System;
-using System.Collections.Generic;
-using System.Text;
 using KeraLua;
 using UnityEngine;
 
@@ -111,7 +109,6 @@ namespace LuaInterface
         public static void Push(IntPtr L, Vector2 v) { Push(L, (object)v); }
         public static void Push(IntPtr L, Vector3 v) { Push(L, (object)v); }
         public static void Push(IntPtr L, Vector4 v) { Push(L, (object)v); }
-        public static void Push(IntPtr L, Color v) { Push(L, (object)v); }
         public static void PushObject(IntPtr L, object o) { Push(L, o); }
         public static void PushSealed<T>(IntPtr L, T o) { Push(L, (object)o); }
 
@@ -411,11 +408,6 @@ namespace LuaInterface
                 }
             }
             return true;
-        }
-
-        public static bool CheckTypes<T1>(IntPtr L, int pos)
-        {
-            return CheckTypes(L, pos, typeof(T1));
         }
 
         public static bool CheckTypes<T1, T2>(IntPtr L, int pos)

@@ -1,5 +1,4 @@
 // Stand-in for the SimpleJSON package: a read-only JSON node tree parsed with System.Text.Json.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -35,11 +34,6 @@ namespace SimpleJSON
         {
             this.tag = tag;
             this.data = data;
-        }
-
-        public static JSONNode Parse(string aJSON)
-        {
-            return JSON.Parse(aJSON);
         }
 
         internal static JSONNode From(JsonElement e)
@@ -78,11 +72,6 @@ namespace SimpleJSON
             }
         }
 
-        public JSONNodeType Tag { get { return tag; } }
-        public bool IsObject { get { return tag == JSONNodeType.Object; } }
-        public bool IsArray { get { return tag == JSONNodeType.Array; } }
-        public bool IsNull { get { return tag == JSONNodeType.Null || tag == JSONNodeType.None; } }
-
         // A missing key or index gives an empty node (tag None) whose Value is "" and numbers 0.
         public JSONNode this[string aKey]
         {
@@ -92,41 +81,6 @@ namespace SimpleJSON
                 return i < 0 ? new JSONNode(JSONNodeType.None, null) : list[i];
             }
         }
-
-        public JSONNode this[int aIndex]
-        {
-            get
-            {
-                if (list == null || aIndex < 0 || aIndex >= list.Count)
-                    return new JSONNode(JSONNodeType.None, null);
-                return list[aIndex];
-            }
-        }
-
-        public int Count { get { return list == null ? 0 : list.Count; } }
-
-        public bool HasKey(string aKey)
-        {
-            return keys != null && keys.Contains(aKey);
-        }
-
-        public IEnumerable<string> Keys
-        {
-            get { return keys ?? new List<string>(); }
-        }
-
-        public IEnumerable<JSONNode> Children
-        {
-            get { return list ?? new List<JSONNode>(); }
-        }
-
-        public IEnumerator<JSONNode> GetEnumerator()
-        {
-            return Children.GetEnumerator();
-        }
-
-        public JSONNode AsArray { get { return tag == JSONNodeType.Array ? this : null; } }
-        public JSONNode AsObject { get { return tag == JSONNodeType.Object ? this : null; } }
 
         // The plain text of a string, number or bool; "" for null, missing, objects and arrays.
         public string Value
@@ -145,8 +99,6 @@ namespace SimpleJSON
             }
         }
 
-        public float AsFloat { get { return (float)AsDouble; } }
-
         public long AsInt64
         {
             get
@@ -158,25 +110,8 @@ namespace SimpleJSON
             }
         }
 
-        public long AsLong { get { return AsInt64; } }
         public int AsInt { get { return (int)AsInt64; } }
         public short AsShort { get { return (short)AsInt64; } }
-
-        public bool AsBool
-        {
-            get
-            {
-                bool b;
-                if (bool.TryParse(Value, out b))
-                    return b;
-                return AsDouble != 0;
-            }
-        }
-
-        public static implicit operator string(JSONNode d)
-        {
-            return d == null ? null : d.Value;
-        }
 
         // The node written back as compact JSON (a string node keeps its quotes).
         public override string ToString()

@@ -8,10 +8,8 @@ namespace UnityEngine.UI.Extensions
     {
         [SerializeField] Vector2[] m_points = new Vector2[0];
         [SerializeField] float lineThickness = 2f;
-        [SerializeField] bool relativeSize;
-        [SerializeField] bool lineList;
 
-        // Points are relative to the rect's bottom-left corner (as fractions of its size when RelativeSize is on).
+        // Points are relative to the rect's bottom-left corner.
         public Vector2[] Points
         {
             get { return m_points; }
@@ -23,12 +21,6 @@ namespace UnityEngine.UI.Extensions
             }
         }
 
-        public float LineThickness { get { return lineThickness; } set { lineThickness = value; SetAllDirty(); } }
-        public bool RelativeSize { get { return relativeSize; } set { relativeSize = value; SetAllDirty(); } }
-
-        // Separate segments from point pairs (0-1, 2-3, ...) instead of one connected line.
-        public bool LineList { get { return lineList; } set { lineList = value; SetAllDirty(); } }
-
         // Removes every point.
         public void Clear() { Points = new Vector2[0]; }
 
@@ -37,13 +29,11 @@ namespace UnityEngine.UI.Extensions
             vh.Clear();
             if (m_points == null || m_points.Length < 2) return;
             Rect r = GetPixelAdjustedRect();
-            Vector2 scale = relativeSize ? new Vector2(r.width, r.height) : Vector2.one;
             Vector2 offset = new Vector2(r.xMin, r.yMin);
             Color32 c = color;
-            int step = lineList ? 2 : 1;
-            for (int i = 0; i + 1 < m_points.Length; i += step)
+            for (int i = 0; i + 1 < m_points.Length; i++)
             {
-                Vector2 a = offset + Vector2.Scale(m_points[i], scale), b = offset + Vector2.Scale(m_points[i + 1], scale);
+                Vector2 a = offset + m_points[i], b = offset + m_points[i + 1];
                 Vector2 dir = (b - a).normalized;
                 Vector2 n = new Vector2(-dir.y, dir.x) * (lineThickness * 0.5f);
                 int s = vh.currentVertCount;

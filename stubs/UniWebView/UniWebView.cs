@@ -166,20 +166,14 @@ public class UniWebView : MonoBehaviour
 // A message sent by a page as "uniwebview://path?key=value&...".
 public class UniWebViewMessage
 {
-    public string RawMessage { get; private set; }
-    public string Scheme { get; private set; }
-    public string Path { get; private set; }
     public Dictionary<string, string> Args { get; private set; }
 
     public UniWebViewMessage(string rawMessage)
     {
-        RawMessage = rawMessage;
         Args = new Dictionary<string, string>();
         int schemeEnd = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        Scheme = schemeEnd < 0 ? string.Empty : rawMessage.Substring(0, schemeEnd);
         string rest = schemeEnd < 0 ? rawMessage : rawMessage.Substring(schemeEnd + 3);
         int q = rest.IndexOf('?');
-        Path = Uri.UnescapeDataString((q < 0 ? rest : rest.Substring(0, q)).TrimEnd('/'));
         if (q < 0)
             return;
         foreach (string pair in rest.Substring(q + 1).Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries))

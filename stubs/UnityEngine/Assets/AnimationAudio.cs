@@ -13,15 +13,12 @@ namespace UnityEngine
         float m_time, m_stamp;
         bool m_enabled;
 
-        internal AnimationState(AnimationClip clip, string name)
+        internal AnimationState(AnimationClip clip)
         {
             this.clip = clip;
-            this.name = name;
         }
 
         public AnimationClip clip { get; private set; }
-
-        public string name { get; private set; }
 
         public float length { get { return clip != null ? clip.length : 0f; } }
 
@@ -72,7 +69,7 @@ namespace UnityEngine
                 {
                     foreach (KeyValuePair<string, AnimationState> p in m_states)
                     {
-                        d[p.Key] = new AnimationState(p.Value.clip, p.Key);
+                        d[p.Key] = new AnimationState(p.Value.clip);
                     }
                 }
                 m_states = d;
@@ -89,7 +86,7 @@ namespace UnityEngine
                 AnimationState s;
                 if (!States().TryGetValue(name, out s) && clip != null && clip.name == name)
                 {
-                    s = new AnimationState(clip, name);
+                    s = new AnimationState(clip);
                     States()[name] = s;
                 }
                 return s;
@@ -98,7 +95,7 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            States()[newName] = new AnimationState(clip, newName);
+            States()[newName] = new AnimationState(clip);
         }
 
         public bool Play()

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Ray, RaycastHit, Collider, BoxCollider and Physics.Raycast (engine not available here): ray tests against the scene's active colliders.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,21 +16,13 @@ namespace UnityEngine
         public Vector3 origin { get { return m_origin; } }
 
         public Vector3 direction { get { return m_direction; } }
-
-        public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
     }
 
     public struct RaycastHit
     {
         internal Collider m_collider;
 
-        public Collider collider { get { return m_collider; } }
-
         public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-
-        public Vector3 point { get; set; }
-
-        public float distance { get; set; }
     }
 
     public class Collider : Component
@@ -113,8 +104,6 @@ namespace UnityEngine
                         best = d;
                         found = true;
                         hitInfo.m_collider = c;
-                        hitInfo.point = ray.GetPoint(d);
-                        hitInfo.distance = d;
                     }
                 }
             }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3, RGBA32 = 4, ARGB32 = 5
+        RGB24 = 3, RGBA32 = 4
     }
 
     public enum SpriteMeshType
@@ -102,13 +102,12 @@ namespace UnityEngine
         Rect m_rect;
         Vector2 m_pivot;
         float m_ppu;
-        Vector4 m_border;
 
         Sprite() { }
 
         // pivot is normalized (0..1 of the rect).
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0,
-            SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default(Vector4))
+            SpriteMeshType meshType = SpriteMeshType.Tight)
         {
             if (texture == null)
             {
@@ -119,7 +118,6 @@ namespace UnityEngine
             s.m_rect = rect;
             s.m_pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             s.m_ppu = pixelsPerUnit;
-            s.m_border = border;
             return s;
         }
 
@@ -128,8 +126,6 @@ namespace UnityEngine
         public Rect rect { get { return m_rect; } }
 
         public float pixelsPerUnit { get { return m_ppu; } }
-
-        public Vector4 border { get { return m_border; } }
 
         public Bounds bounds
         {

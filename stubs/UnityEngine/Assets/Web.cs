@@ -140,8 +140,6 @@ namespace UnityEngine
             m_job = new WebJob(url, "GET", null);
         }
 
-        public bool isDone { get { return m_job.done; } }
-
         public override bool keepWaiting { get { return !m_job.done; } }
 
         // Unity's WWW error for an HTTP status is "404 Not Found".
@@ -171,11 +169,8 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            ip = address;
             m_frame = Time.frameCount;
         }
-
-        public string ip { get; private set; }
 
         public bool isDone { get { return Time.frameCount > m_frame; } }
 

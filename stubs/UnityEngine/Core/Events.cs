@@ -20,8 +20,6 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void Remove(Delegate d) { listeners.Remove(d); }
-
         public void RemoveAllListeners() { listeners.Clear(); }
 
         // Listeners are called over a copy, so they may add or remove listeners while the event runs.
@@ -32,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -47,7 +44,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
+        RequireReceiver = 0
     }
 
     public sealed class GameObject : Object
@@ -43,8 +42,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-
-        public GameObject gameObject { get { return this; } }
 
         public string tag
         {
@@ -125,12 +122,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null)
                 {
-                    if (need != null && GetComponent(need) == null)
-                    {
-                        AddComponent(need);
-                    }
+                    AddComponent(rc.m_Type0);
                 }
             }
             Component c;

@@ -34,42 +34,12 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.done = true;
-            }
-        }
-
         // Only stops coroutines started by name, as in Unity.
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName ?? ""); }
-
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, name = methodName, due = Time.time + time, rate = repeatRate });
-        }
-
-        public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName ?? ""); }
-
-        public bool IsInvoking() { return IsInvoking(null); }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (EngineHost.InvokeEntry e in EngineHost.invokes)
-            {
-                if (!e.cancelled && e.owner == this && (methodName == null || e.name == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 
@@ -92,8 +62,6 @@ namespace UnityEngine
     {
         public virtual bool isDone { get { return true; } }
 
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -113,7 +81,6 @@ namespace UnityEngine
         internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine, Operation }
 
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -126,7 +93,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            this.routine = routine;
             this.methodName = methodName;
             stack.Push(routine);
         }

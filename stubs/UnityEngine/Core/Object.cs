@@ -86,37 +86,11 @@ namespace UnityEngine
             }
         }
 
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static Object Instantiate(Object original) { return CloneObject(original, null, false); }
-
-        public static Object Instantiate(Object original, Transform parent) { return CloneObject(original, parent, false); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null, false); }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)CloneObject(original, parent, false); }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)CloneObject(original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T clone = (T)CloneObject(original, parent, false);
-            GameObject go = AsGameObject(clone);
-            if (go != null)
-            {
-                go.transform.position = position;
-                go.transform.rotation = rotation;
-            }
-            return clone;
-        }
 
         static GameObject AsGameObject(Object o)
         {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.RectTransform (engine not available here): anchors, offsets, pivot and rect math.
-using System;
 
 namespace UnityEngine
 {
@@ -141,24 +140,6 @@ namespace UnityEngine
             m_anchorMax = max;
             m_sizeDelta = sd;
             m_anchoredPosition = ap;
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++)
-            {
-                corners[i] = TransformPoint(corners[i]);
-            }
         }
 
         internal override void CopyFrom(Transform src)

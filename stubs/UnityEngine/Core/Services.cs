@@ -6,13 +6,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_time, s_deltaTime, s_unscaledTime, s_unscaledDeltaTime, s_smoothDeltaTime, s_realtime;
+        internal static float s_time, s_deltaTime, s_smoothDeltaTime, s_realtime;
         internal static int s_frameCount;
 
         public static float time { get { return s_time; } }
         public static float deltaTime { get { return s_deltaTime; } }
-        public static float unscaledTime { get { return s_unscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float smoothDeltaTime { get { return s_smoothDeltaTime; } }
         public static float realtimeSinceStartup { get { return s_realtime; } }
         public static int frameCount { get { return s_frameCount; } }
@@ -21,8 +19,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             s_frameCount++;
-            s_unscaledDeltaTime = dt;
-            s_unscaledTime += dt;
             s_realtime += dt;
             s_deltaTime = dt * timeScale;
             s_time += s_deltaTime;
@@ -31,7 +27,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            s_time = s_deltaTime = s_unscaledTime = s_unscaledDeltaTime = s_smoothDeltaTime = s_realtime = 0f;
+            s_time = s_deltaTime = s_smoothDeltaTime = s_realtime = 0f;
             s_frameCount = 0;
             timeScale = 1f;
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems (engine not available here): UIBehaviour, event data, handlers, ExecuteEvents, EventSystem with a mouse input module, EventTrigger.
+// Stand-in for Unity's UnityEngine.EventSystems (engine not available here): UIBehaviour, event data, handlers, ExecuteEvents, EventSystem with a mouse input module.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -18,12 +18,7 @@ namespace UnityEngine.EventSystems
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
 
-        protected virtual void OnRectTransformDimensionsChange() { }
-        protected virtual void OnBeforeTransformParentChanged() { }
-        protected virtual void OnTransformParentChanged() { }
-        protected virtual void OnDidApplyAnimationProperties() { }
         protected virtual void OnCanvasGroupChanged() { }
-        protected virtual void OnCanvasHierarchyChanged() { }
 
         public bool IsDestroyed() { return this == null; }
     }
@@ -38,101 +33,39 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
-    public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
-
-    public abstract class AbstractEventData
+    public class BaseEventData
     {
-        protected bool m_Used;
-
-        public virtual void Reset() { m_Used = false; }
-        public virtual void Use() { m_Used = true; }
-        public virtual bool used { get { return m_Used; } }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set
-            {
-                if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this);
-            }
-        }
-    }
-
-    public class AxisEventData : BaseEventData
-    {
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 moveVector { get; set; }
-        public MoveDirection moveDir { get; set; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
+        public enum InputButton { Left = 0, Right = 1 }
 
-        GameObject m_PointerPress;
         public List<GameObject> hovered = new List<GameObject>();
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
             eligibleForClick = false;
-            pointerId = -1;
             useDragThreshold = true;
         }
 
         public GameObject pointerEnter { get; set; }
-        public GameObject lastPress { get; private set; }
-        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public bool eligibleForClick { get; set; }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
-        public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
 
-        public GameObject pointerPress
-        {
-            get { return m_PointerPress; }
-            set
-            {
-                if (m_PointerPress == value) return;
-                lastPress = m_PointerPress;
-                m_PointerPress = value;
-            }
-        }
-
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
-        public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
-
         public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 
     public struct RaycastResult
@@ -142,19 +75,9 @@ namespace UnityEngine.EventSystems
         public float distance;
         public float index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
 
         public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
-
-        public bool isValid { get { return module != null && gameObject != null; } }
-
-        public void Clear() { this = new RaycastResult(); }
-
-        public override string ToString() { return isValid ? "Name: " + gameObject + " depth " + depth + " distance " + distance : ""; }
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -164,7 +87,6 @@ namespace UnityEngine.EventSystems
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
         public abstract Camera eventCamera { get; }
         public virtual int sortOrderPriority { get { return int.MinValue; } }
-        public virtual int renderOrderPriority { get { return int.MinValue; } }
 
         protected override void OnEnable()
         {
@@ -200,14 +122,8 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d)); } }
         public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d)); } }
         public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d)); } }
-        public static EventFunction<IDropHandler> dropHandler { get { return (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d)); } }
-        public static EventFunction<IScrollHandler> scrollHandler { get { return (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d)); } }
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get { return (h, d) => h.OnUpdateSelected(d); } }
         public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }
         public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, d) => h.OnDeselect(d); } }
-        public static EventFunction<IMoveHandler> moveHandler { get { return (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d)); } }
-        public static EventFunction<ISubmitHandler> submitHandler { get { return (h, d) => h.OnSubmit(d); } }
-        public static EventFunction<ICancelHandler> cancelHandler { get { return (h, d) => h.OnCancel(d); } }
 
         // Components of go implementing T (Behaviours only when active and enabled).
         static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
@@ -265,8 +181,6 @@ namespace UnityEngine.EventSystems
     {
         internal static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
-        [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
         [SerializeField] int m_DragThreshold = 10;
         GameObject m_CurrentSelected;
         BaseInputModule m_CurrentInputModule;
@@ -275,23 +189,10 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
-            set
-            {
-                int i = s_Systems.IndexOf(value);
-                if (i >= 0)
-                {
-                    s_Systems.RemoveAt(i);
-                    s_Systems.Insert(0, value);
-                }
-            }
         }
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-        public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-        public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
+        public int pixelDragThreshold { get { return m_DragThreshold; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 
@@ -342,18 +243,6 @@ namespace UnityEngine.EventSystems
             raycastResults.Sort(CompareResults);
         }
 
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-
-        // Raycasts at the current mouse position.
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            PointerEventData e = new PointerEventData(this);
-            e.position = Input.mousePosition;
-            List<RaycastResult> results = new List<RaycastResult>();
-            RaycastAll(e, results);
-            return results.Count > 0;
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -362,11 +251,7 @@ namespace UnityEngine.EventSystems
 
         protected override void OnDisable()
         {
-            if (m_CurrentInputModule != null)
-            {
-                m_CurrentInputModule.DeactivateModule();
-                m_CurrentInputModule = null;
-            }
+            m_CurrentInputModule = null;
             s_Systems.Remove(this);
             base.OnDisable();
         }
@@ -377,22 +262,13 @@ namespace UnityEngine.EventSystems
             BaseInputModule module = null;
             foreach (BaseInputModule m in GetComponents<BaseInputModule>())
             {
-                if (m.IsActive() && m.IsModuleSupported())
+                if (m.IsActive())
                 {
                     module = m;
                     break;
                 }
             }
-            if (module != m_CurrentInputModule)
-            {
-                if (m_CurrentInputModule != null) m_CurrentInputModule.DeactivateModule();
-                m_CurrentInputModule = module;
-                if (module != null)
-                {
-                    module.ActivateModule();
-                    if (m_FirstSelected != null && m_CurrentSelected == null) SetSelectedGameObject(m_FirstSelected);
-                }
-            }
+            m_CurrentInputModule = module;
             if (m_CurrentInputModule != null) m_CurrentInputModule.Process();
         }
     }
@@ -405,9 +281,6 @@ namespace UnityEngine.EventSystems
         protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
 
         public abstract void Process();
-        public virtual bool IsModuleSupported() { return true; }
-        public virtual void ActivateModule() { }
-        public virtual void DeactivateModule() { }
 
         protected static RaycastResult FindFirstRaycast(List<RaycastResult> candidates)
         {
@@ -461,18 +334,14 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public abstract class PointerInputModule : BaseInputModule { public const int kMouseLeftId = -1; }
-
     // Turns the mouse (Input.mousePosition / left button) into pointer events, as Unity's standalone module does.
-    public class StandaloneInputModule : PointerInputModule
+    public class StandaloneInputModule : BaseInputModule
     {
         PointerEventData m_Mouse;
 
         public override void Process()
         {
             EventSystem es = eventSystem;
-            if (es.currentSelectedGameObject != null)
-                ExecuteEvents.Execute(es.currentSelectedGameObject, new BaseEventData(es), ExecuteEvents.updateSelectedHandler);
             Vector2 pos = Input.mousePosition;
             if (m_Mouse == null)
             {
@@ -480,7 +349,6 @@ namespace UnityEngine.EventSystems
                 m_Mouse.position = pos;
             }
             PointerEventData m = m_Mouse;
-            m.Reset();
             m.delta = pos - m.position;
             m.position = pos;
             m.button = PointerEventData.InputButton.Left;
@@ -501,16 +369,10 @@ namespace UnityEngine.EventSystems
             m.dragging = false;
             m.useDragThreshold = true;
             m.pressPosition = m.position;
-            m.pointerPressRaycast = m.pointerCurrentRaycast;
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(current) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, m);
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(current, m, ExecuteEvents.pointerDownHandler);
             if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(current);
-            float time = Time.unscaledTime;
-            if (pressed != null && pressed == m.lastPress && time - m.clickTime < 0.3f) m.clickCount++;
-            else m.clickCount = 1;
-            m.clickTime = time;
             m.pointerPress = pressed;
-            m.rawPointerPress = current;
             m.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(current);
             if (m.pointerDrag != null) ExecuteEvents.Execute(m.pointerDrag, m, ExecuteEvents.initializePotentialDrag);
         }
@@ -521,10 +383,8 @@ namespace UnityEngine.EventSystems
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(current);
             if (m.pointerPress != null && m.pointerPress == clickHandler && m.eligibleForClick)
                 ExecuteEvents.Execute(m.pointerPress, m, ExecuteEvents.pointerClickHandler);
-            else if (m.pointerDrag != null && m.dragging) ExecuteEvents.ExecuteHierarchy(current, m, ExecuteEvents.dropHandler);
             m.eligibleForClick = false;
             m.pointerPress = null;
-            m.rawPointerPress = null;
             if (m.pointerDrag != null && m.dragging) ExecuteEvents.Execute(m.pointerDrag, m, ExecuteEvents.endDragHandler);
             m.dragging = false;
             m.pointerDrag = null;
@@ -546,71 +406,9 @@ namespace UnityEngine.EventSystems
                     ExecuteEvents.Execute(m.pointerPress, m, ExecuteEvents.pointerUpHandler);
                     m.eligibleForClick = false;
                     m.pointerPress = null;
-                    m.rawPointerPress = null;
                 }
                 ExecuteEvents.Execute(m.pointerDrag, m, ExecuteEvents.dragHandler);
             }
         }
-    }
-
-    public enum EventTriggerType
-    {
-        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
-        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
-        Submit = 15, Cancel = 16
-    }
-
-    // Receives every event and invokes the entries registered for its type.
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler,
-        IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
-    {
-        [Serializable]
-        public class TriggerEvent : UnityEvent<BaseEventData> { }
-
-        [Serializable]
-        public class Entry
-        {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
-            public TriggerEvent callback = new TriggerEvent();
-        }
-
-        [SerializeField] List<Entry> m_Delegates;
-
-        public List<Entry> triggers
-        {
-            get
-            {
-                if (m_Delegates == null) m_Delegates = new List<Entry>();
-                return m_Delegates;
-            }
-            set { m_Delegates = value; }
-        }
-
-        void Execute(EventTriggerType id, BaseEventData eventData)
-        {
-            foreach (Entry e in triggers.ToArray())
-            {
-                if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
-            }
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
-        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
-        public virtual void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
-        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
-        public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
-        public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
-        public virtual void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll, eventData); }
-        public virtual void OnMove(AxisEventData eventData) { Execute(EventTriggerType.Move, eventData); }
-        public virtual void OnUpdateSelected(BaseEventData eventData) { Execute(EventTriggerType.UpdateSelected, eventData); }
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { Execute(EventTriggerType.InitializePotentialDrag, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
-        public virtual void OnSubmit(BaseEventData eventData) { Execute(EventTriggerType.Submit, eventData); }
-        public virtual void OnCancel(BaseEventData eventData) { Execute(EventTriggerType.Cancel, eventData); }
     }
 }

@@ -7,52 +7,13 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
+        // Kept sorted by time.
         List<Keyframe> m_Keys = new List<Keyframe>();
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        public AnimationCurve()
-        {
-        }
-
-        // Kept sorted by time.
-        public Keyframe[] keys
-        {
-            get { return m_Keys.ToArray(); }
-            set
-            {
-                m_Keys = new List<Keyframe>(value ?? new Keyframe[0]);
-                m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-            {
-                if (m_Keys[i].time == key.time) return -1;
-            }
-            int at = 0;
-            while (at < m_Keys.Count && m_Keys[at].time < key.time) at++;
-            m_Keys.Insert(at, key);
-            return at;
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public void RemoveKey(int index)
-        {
-            m_Keys.RemoveAt(index);
+            m_Keys = new List<Keyframe>(keys ?? new Keyframe[0]);
+            m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
         }
 
         // Cubic Hermite between the two keys around time, using the out tangent of the left key

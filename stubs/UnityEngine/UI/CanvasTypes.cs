@@ -9,31 +9,15 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
-    public enum HorizontalWrapMode { Wrap, Overflow }
-
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum FontStyle { Normal }
 
     public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
         public Vector2 uv0;
-        public Vector2 uv1;
-        public Vector2 uv2;
-        public Vector2 uv3;
-
-        public static UIVertex simpleVert = new UIVertex
-        {
-            normal = Vector3.back,
-            tangent = new Vector4(1f, 0f, 0f, -1f),
-            color = new Color32(255, 255, 255, 255)
-        };
     }
 
     public static class UISystemProfilerApi
@@ -47,22 +31,9 @@ namespace UnityEngine
         static Font s_Default;
         public int fontSize = 16;
 
-        public Font() { }
-
         public Font(string name) { this.name = name; }
 
         public int lineHeight { get { return Mathf.RoundToInt(fontSize * 1.15f); } }
-
-        public bool dynamic { get { return true; } }
-
-        public bool HasCharacter(char c) { return true; }
-
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size)
-        {
-            Font f = new Font(fontname);
-            f.fontSize = size;
-            return f;
-        }
 
         internal static Font Default
         {
@@ -82,21 +53,15 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        public delegate void WillRenderCanvases();
-        public static event WillRenderCanvases willRenderCanvases;
-
         static Material s_DefaultMaterial;
 
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
         public int sortingOrder;
         public bool overrideSorting;
-        public string sortingLayerName = "Default";
-        public int sortingLayerID;
         public float planeDistance = 100f;
         public float scaleFactor = 1f;
         public float referencePixelsPerUnit = 100f;
-        public bool pixelPerfect;
 
         public bool isRootCanvas
         {
@@ -150,7 +115,6 @@ namespace UnityEngine
         public static void ForceUpdateCanvases()
         {
             CanvasUpdateRegistry.PerformUpdate();
-            if (willRenderCanvases != null) willRenderCanvases();
         }
 
         // A root screen-space canvas drives its own RectTransform: screen size over scaleFactor, placed before the camera.
@@ -226,8 +190,6 @@ namespace UnityEngine
         Texture m_Texture;
 
         public bool cull { get; set; }
-        public bool hasMoved { get { return false; } }
-        public int materialCount { get { return m_Material != null ? 1 : 0; } set { } }
 
         // The mesh of the last rebuild (stand-in inspection point, no drawing).
         public List<UIVertex> vertices { get; private set; } = new List<UIVertex>();
@@ -235,31 +197,8 @@ namespace UnityEngine
 
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
-        public float GetAlpha() { return m_Color.a; }
 
-        // Own alpha times the alpha of the canvas groups above.
-        public float GetInheritedAlpha()
-        {
-            float a = m_Color.a;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    a *= g.alpha;
-                    if (g.ignoreParentGroups) break;
-                }
-            }
-            return a;
-        }
-
-        public void SetMaterial(Material material, int index) { m_Material = material; }
         public void SetMaterial(Material material, Texture texture) { m_Material = material; m_Texture = texture; }
-        public Material GetMaterial() { return m_Material; }
-        public Material GetMaterial(int index) { return m_Material; }
-        public void SetTexture(Texture texture) { m_Texture = texture; }
-        public Texture GetTexture() { return m_Texture; }
 
         internal void SetMesh(List<UIVertex> verts, List<int> inds)
         {
@@ -291,13 +230,6 @@ namespace UnityEngine
             }
         }
 
-        public static Ray ScreenPointToRay(Camera cam, Vector2 screenPos)
-        {
-            Vector3 o, d;
-            ScreenRay(cam, screenPos, out o, out d);
-            return new Ray(o, d);
-        }
-
         // Intersects the screen ray with the rect's plane (null camera = screen-space overlay: screen pixels are world units).
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
@@ -322,24 +254,10 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             Vector2 local;
             return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        }
-
-        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas) { return point; }
-
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) { return rectTransform.rect; }
     }
 }

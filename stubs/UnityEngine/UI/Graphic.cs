@@ -6,14 +6,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
+    public enum CanvasUpdate { Layout = 1, PreRender = 3 }
 
     public interface ICanvasElement
     {
         void Rebuild(CanvasUpdate executing);
         Transform transform { get; }
-        void LayoutComplete();
-        void GraphicUpdateComplete();
         bool IsDestroyed();
     }
 
@@ -34,8 +32,6 @@ namespace UnityEngine.UI
 
         protected CanvasUpdateRegistry() { }
 
-        public static CanvasUpdateRegistry instance { get { return s_Instance; } }
-
         internal static void Init() { }
 
         static void ResetAll()
@@ -49,8 +45,6 @@ namespace UnityEngine.UI
             EventSystem.s_Systems.Clear();
         }
 
-        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element) { TryRegisterCanvasElementForLayoutRebuild(element); }
-
         public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
         {
             if (element == null || s_Instance.m_PerformingLayout || s_Instance.m_Layout.Contains(element)) return false;
@@ -58,13 +52,10 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element) { TryRegisterCanvasElementForGraphicRebuild(element); }
-
-        public static bool TryRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
+        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element)
         {
-            if (element == null || s_Instance.m_PerformingGraphics || s_Instance.m_Graphic.Contains(element)) return false;
+            if (element == null || s_Instance.m_PerformingGraphics || s_Instance.m_Graphic.Contains(element)) return;
             s_Instance.m_Graphic.Add(element);
-            return true;
         }
 
         public static void UnRegisterCanvasElementForRebuild(ICanvasElement element)
@@ -74,8 +65,6 @@ namespace UnityEngine.UI
         }
 
         public static bool IsRebuildingLayout() { return s_Instance.m_PerformingLayout; }
-
-        public static bool IsRebuildingGraphics() { return s_Instance.m_PerformingGraphics; }
 
         static bool Valid(ICanvasElement e)
         {
@@ -128,13 +117,7 @@ namespace UnityEngine.UI
             layout.Sort((a, b) => Depth(a.transform).CompareTo(Depth(b.transform)));
             try
             {
-                Run(layout, CanvasUpdate.Prelayout);
                 Run(layout, CanvasUpdate.Layout);
-                Run(layout, CanvasUpdate.PostLayout);
-                foreach (ICanvasElement e in layout)
-                {
-                    if (Valid(e)) e.LayoutComplete();
-                }
             }
             finally
             {
@@ -147,11 +130,6 @@ namespace UnityEngine.UI
             try
             {
                 Run(graphics, CanvasUpdate.PreRender);
-                Run(graphics, CanvasUpdate.LatePreRender);
-                foreach (ICanvasElement e in graphics)
-                {
-                    if (Valid(e)) e.GraphicUpdateComplete();
-                }
             }
             finally
             {
@@ -169,15 +147,12 @@ namespace UnityEngine.UI
     }
 
     // Mesh under construction: real vertex and index lists.
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         readonly List<int> m_Indices = new List<int>();
 
-        public VertexHelper() { }
-
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear()
         {
@@ -187,40 +162,20 @@ namespace UnityEngine.UI
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
 
-        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
-
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0, Vector2 uv1, Vector3 normal, Vector4 tangent)
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {
             UIVertex v = new UIVertex();
             v.position = position;
             v.color = color;
             v.uv0 = uv0;
-            v.uv1 = uv1;
-            v.normal = normal;
-            v.tangent = tangent;
             m_Verts.Add(v);
         }
-
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-        {
-            AddVert(position, color, uv0, Vector2.zero, Vector3.back, new Vector4(1f, 0f, 0f, -1f));
-        }
-
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
 
         public void AddTriangle(int idx0, int idx1, int idx2)
         {
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = currentVertCount;
-            for (int i = 0; i < 4; i++) AddVert(verts[i]);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
         }
 
         // Appends vertices and indices as given (indices are not offset).
@@ -247,8 +202,6 @@ namespace UnityEngine.UI
         }
 
         internal void FillCanvasRenderer(CanvasRenderer cr) { cr.SetMesh(new List<UIVertex>(m_Verts), new List<int>(m_Indices)); }
-
-        public void Dispose() { Clear(); }
     }
 
     public interface IMeshModifier { void ModifyMesh(VertexHelper verts); }
@@ -279,12 +232,6 @@ namespace UnityEngine.UI
         {
             if (graphic != null) graphic.SetVerticesDirty();
             base.OnDisable();
-        }
-
-        protected override void OnDidApplyAnimationProperties()
-        {
-            if (graphic != null) graphic.SetVerticesDirty();
-            base.OnDidApplyAnimationProperties();
         }
 
         public abstract void ModifyMesh(VertexHelper vh);
@@ -323,16 +270,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool useGraphicAlpha
-        {
-            get { return m_UseGraphicAlpha; }
-            set
-            {
-                m_UseGraphicAlpha = value;
-                if (graphic != null) graphic.SetVerticesDirty();
-            }
-        }
-
         // The vertices in [start, end) become the shadow copy; the originals move to the end of the list.
         protected void ApplyShadowZeroAlloc(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
         {
@@ -351,17 +288,12 @@ namespace UnityEngine.UI
             }
         }
 
-        protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
-        {
-            ApplyShadowZeroAlloc(verts, color, start, end, x, y);
-        }
-
         public override void ModifyMesh(VertexHelper vh)
         {
             if (!IsActive()) return;
             List<UIVertex> output = new List<UIVertex>();
             vh.GetUIVertexStream(output);
-            ApplyShadow(output, effectColor, 0, output.Count, effectDistance.x, effectDistance.y);
+            ApplyShadowZeroAlloc(output, effectColor, 0, output.Count, effectDistance.x, effectDistance.y);
             vh.Clear();
             vh.AddUIVertexTriangleStream(output);
         }
@@ -410,9 +342,7 @@ namespace UnityEngine.UI
         [NonSerialized] bool m_VertsDirty;
         [NonSerialized] bool m_MaterialDirty;
         [NonSerialized] Rect m_LastRect;
-        [NonSerialized] protected UnityAction m_OnDirtyLayoutCallback;
         [NonSerialized] protected UnityAction m_OnDirtyVertsCallback;
-        [NonSerialized] protected UnityAction m_OnDirtyMaterialCallback;
 
         protected Graphic() { }
 
@@ -451,11 +381,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
-
         public virtual Material material
         {
-            get { return m_Material != null ? m_Material : defaultMaterial; }
+            get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set
             {
                 if (m_Material == value) return;
@@ -463,8 +391,6 @@ namespace UnityEngine.UI
                 SetMaterialDirty();
             }
         }
-
-        public virtual Material materialForRendering { get { return material; } }
 
         public virtual Texture mainTexture { get { return null; } }
 
@@ -479,7 +405,6 @@ namespace UnityEngine.UI
         {
             if (!IsActive()) return;
             LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
-            if (m_OnDirtyLayoutCallback != null) m_OnDirtyLayoutCallback();
         }
 
         public virtual void SetVerticesDirty()
@@ -495,7 +420,6 @@ namespace UnityEngine.UI
             if (!IsActive()) return;
             m_MaterialDirty = true;
             CanvasUpdateRegistry.RegisterCanvasElementForGraphicRebuild(this);
-            if (m_OnDirtyMaterialCallback != null) m_OnDirtyMaterialCallback();
         }
 
         internal void CheckRectChanged()
@@ -506,25 +430,6 @@ namespace UnityEngine.UI
                 SetVerticesDirty();
             }
         }
-
-        protected override void OnRectTransformDimensionsChange()
-        {
-            if (gameObject.activeInHierarchy)
-            {
-                SetVerticesDirty();
-                if (!CanvasUpdateRegistry.IsRebuildingLayout()) SetLayoutDirty();
-            }
-        }
-
-        protected override void OnTransformParentChanged()
-        {
-            base.OnTransformParentChanged();
-            SetAllDirty();
-        }
-
-        protected override void OnCanvasHierarchyChanged() { SetAllDirty(); }
-
-        protected override void OnDidApplyAnimationProperties() { SetAllDirty(); }
 
         protected override void OnEnable()
         {
@@ -557,11 +462,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void LayoutComplete() { }
-
-        public virtual void GraphicUpdateComplete() { }
-
-        protected virtual void UpdateMaterial() { canvasRenderer.SetMaterial(materialForRendering, mainTexture); }
+        protected virtual void UpdateMaterial() { canvasRenderer.SetMaterial(material, mainTexture); }
 
         // OnPopulateMesh, then every IMeshModifier on this GameObject, then the result goes to the CanvasRenderer.
         protected virtual void UpdateGeometry()
@@ -593,8 +494,6 @@ namespace UnityEngine.UI
         }
 
         public Rect GetPixelAdjustedRect() { return rectTransform != null ? rectTransform.rect : Rect.zero; }
-
-        public Vector2 PixelAdjustPoint(Vector2 point) { return point; }
 
         public virtual void SetNativeSize() { }
 
@@ -646,17 +545,8 @@ namespace UnityEngine.UI
             canvasRenderer.SetColor(c);
         }
 
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
-        }
-
-        public void RegisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback += action; }
-        public void UnregisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback -= action; }
         public void RegisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback += action; }
         public void UnregisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback -= action; }
-        public void RegisterDirtyMaterialCallback(UnityAction action) { m_OnDirtyMaterialCallback += action; }
-        public void UnregisterDirtyMaterialCallback(UnityAction action) { m_OnDirtyMaterialCallback -= action; }
 
         // Compares drawing order: parents before children, earlier siblings first.
         internal static int CompareHierarchy(Transform a, Transform b)
@@ -679,19 +569,11 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
     }
 
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-
-        public bool ignoreReversedGraphics = true;
-        public BlockingObjects blockingObjects = BlockingObjects.None;
-
         Canvas canvas { get { return GetComponent<Canvas>(); } }
 
         public override Camera eventCamera
@@ -736,11 +618,7 @@ namespace UnityEngine.UI
                 r.distance = cam != null ? Vector3.Distance(cam.transform.position, world) : 0f;
                 r.index = resultAppendList.Count;
                 r.depth = hits.Count - i;
-                r.sortingLayer = c.sortingLayerID;
                 r.sortingOrder = c.sortingOrder;
-                r.worldPosition = world;
-                r.worldNormal = -g.transform.forward;
-                r.screenPosition = eventData.position;
                 resultAppendList.Add(r);
             }
         }

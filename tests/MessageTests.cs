@@ -82,6 +82,9 @@ public class MessageTests : GameTest
     public void BufferPoolKeepsExactlyMax()
     {
         UMessagBufferPool pool = UMessagBufferPool.Instance;
+        // Finalized messages return their buffers too: let earlier ones finish first.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
         byte[][] given = Enumerable.Range(0, pool.max * 2 + 2).Select(i => pool.GetBuffer()).ToArray();
         Array.ForEach(given, pool.PutBuffer);
         byte[][] back = Enumerable.Range(0, pool.max + 1).Select(i => pool.GetBuffer()).ToArray();

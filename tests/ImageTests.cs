@@ -5,15 +5,6 @@ using Xunit;
 
 public class ImageTests : GameTest
 {
-    static GameObject UI(string name, Transform parent, Vector2 size)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        RectTransform rt = (RectTransform)go.transform;
-        rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0.5f);
-        rt.sizeDelta = size;
-        return go;
-    }
 
     static Sprite MakeSprite(int w, int h)
     {
@@ -35,7 +26,7 @@ public class ImageTests : GameTest
         cam.orthographic = true;
         cam.orthographicSize = Screen.height / 2f;
         camGo.transform.position = new Vector3(0, 0, -10);
-        GameObject go = UI("hit", null, new Vector2(200, 100));
+        GameObject go = UI("hit", null, new Vector2(200, 100)).gameObject;
         ImageHelper img = go.AddComponent<ImageHelper>();
         Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Assert.False(img.Raycast(center + new Vector2(50, -10), cam));
@@ -69,7 +60,7 @@ public class ImageTests : GameTest
     [Fact]
     public void RingCuttingImageBuildsRingAndSectorMeshes()
     {
-        GameObject go = UI("ring", null, new Vector2(10, 10));
+        GameObject go = UI("ring", null, new Vector2(10, 10)).gameObject;
         Image img = go.AddComponent<Image>();
         img.sprite = MakeSprite(100, 100);
         RingCuttingImage ring = go.AddComponent<RingCuttingImage>();
@@ -96,8 +87,8 @@ public class ImageTests : GameTest
     [Fact]
     public void ImageAdjusterPlacesRectByCentreSizeAndScale()
     {
-        GameObject parent = UI("parent", null, new Vector2(400, 200));
-        GameObject go = UI("adj", parent.transform, new Vector2(10, 10));
+        GameObject parent = UI("parent", null, new Vector2(400, 200)).gameObject;
+        GameObject go = UI("adj", parent.transform, new Vector2(10, 10)).gameObject;
         Image img = go.AddComponent<Image>();
         ImageAdjuster adj = go.AddComponent<ImageAdjuster>();
         RectTransform rt = (RectTransform)go.transform;
@@ -135,7 +126,7 @@ public class ImageTests : GameTest
     [Fact]
     public void SingleRingMatAnimKeyAndRenderOrderSetTheirValues()
     {
-        GameObject go = UI("ring", null, new Vector2(10, 30));
+        GameObject go = UI("ring", null, new Vector2(10, 30)).gameObject;
         Image img = go.AddComponent<Image>();
         SingleRing ring = go.AddComponent<SingleRing>();
         ring.Init(64);

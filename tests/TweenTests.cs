@@ -13,16 +13,6 @@ public class TweenTests : GameTest
         base.Dispose();
     }
 
-    static RectTransform UI(string name, Transform parent, Vector2 size)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        RectTransform rt = (RectTransform)go.transform;
-        rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0.5f);
-        rt.sizeDelta = size;
-        return rt;
-    }
-
     static int LuaInt(string name)
     {
         return Convert.ToInt32(Lua[name]);

@@ -45,6 +45,17 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>A UI node of the given size, centred on its parent.</summary>
+    protected static RectTransform UI(string name, Transform parent, Vector2 size)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        RectTransform rt = (RectTransform)go.transform;
+        rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0.5f);
+        rt.sizeDelta = size;
+        return rt;
+    }
+
     /// <summary>Runs frames, giving worker threads real time, until done() or the time is up.</summary>
     protected static bool RunUntil(Func<bool> done, float seconds = 10f)
     {

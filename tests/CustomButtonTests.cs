@@ -6,29 +6,15 @@ using Xunit;
 
 public class CustomButtonTests : GameTest
 {
-    static void Click(Vector3 at)
-    {
-        EngineHost.SetMouse(at, true);
-        EngineHost.SetMouse(at, false);
-        EngineHost.SetMouse(Vector3.zero, false);
-        Frames(3);
-    }
-
     /// <summary>A left click reaches Lua with the button; other buttons and a disabled button don't; Normal and Disabled set their colours.</summary>
     [Fact]
     public void ClickReachesLuaAndStatesSetColours()
     {
         EngineHost.ScreenWidth = 1152;
         EngineHost.ScreenHeight = 2048;
-        GameObject es = new GameObject("es");
-        es.AddComponent<EventSystem>();
-        es.AddComponent<StandaloneInputModule>();
-        GameObject canvas = new GameObject("canvas", typeof(RectTransform));
-        canvas.AddComponent<Canvas>();
-        canvas.AddComponent<GraphicRaycaster>();
         GameObject go = new GameObject("btn", typeof(RectTransform));
         go.SetActive(false);
-        go.transform.SetParent(canvas.transform, false);
+        go.transform.SetParent(MainUIRoot, false);
         ((RectTransform)go.transform).sizeDelta = new Vector2(200, 100);
         Text label = new GameObject("label", typeof(RectTransform)).AddComponent<Text>();
         label.transform.SetParent(go.transform, false);

@@ -1,4 +1,5 @@
 using System;
+using FenroLix.Common.Singleton;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,21 +22,18 @@ public class ImageTests : GameTest
     public void ImageHelperHitTestFollowsSpriteTrianglesAndFiresCoverEvents()
     {
         Lua.DoString("t5_off = 0; t5_gone = 0; function t5_offCall() t5_off = t5_off + 1 end; function t5_goneCall() t5_gone = t5_gone + 1 end");
-        GameObject camGo = new GameObject("cam");
-        Camera cam = camGo.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = Screen.height / 2f;
-        camGo.transform.position = new Vector3(0, 0, -10);
-        GameObject go = UI("hit", null, new Vector2(200, 100)).gameObject;
+        GameObject go = UI("hit", MainUIRoot, new Vector2(200, 100)).gameObject;
+        Camera cam = TSingletonMono<uGUI_Init>.Instance.uiCamera.cam;
         ImageHelper img = go.AddComponent<ImageHelper>();
         Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        Assert.False(img.Raycast(center + new Vector2(50, -10), cam));
+        Frames(1);
+        Assert.False(GeneralUtil.CheckUIOp(center + new Vector2(50, -10)));
         img.sprite = MakeSprite(64, 32);
         Frames(1);
 
-        Assert.True(img.Raycast(center + new Vector2(50, -10), cam));
-        Assert.True(img.Raycast(center + new Vector2(-90, 40), cam));
-        Assert.False(img.Raycast(center + new Vector2(150, 0), cam));
+        Assert.True(GeneralUtil.CheckUIOp(center + new Vector2(50, -10)));
+        Assert.True(GeneralUtil.CheckUIOp(center + new Vector2(-90, 40)));
+        Assert.False(GeneralUtil.CheckUIOp(center + new Vector2(150, 0)));
         Assert.False(img.Raycast(center + new Vector2(50, -10), null));
 
         img.SetCoverEvent((int)ImageHelper.CoverEvent.disable);

@@ -1,6 +1,5 @@
 using FenroLix.Msic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -27,7 +26,7 @@ public class InputTests : GameTest
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         cam.transform.position = new Vector3(0, 0, -10);
-        new GameObject("es").AddComponent<EventSystem>();
+        Assert.NotNull(MainUIRoot);
         new GameObject("input").AddComponent<UserInputHandle>();
         probe = new GameObject("cube").AddComponent<Probe>();
         Lua.DoString("clicks = 0 storyDone = false StoryManager = {StoryStepMgr = {IsAllStepCompleted = function() return storyDone end}} " +
@@ -70,11 +69,8 @@ public class InputTests : GameTest
         Assert.Equal("DRUU", probe.log);
         Assert.Equal(2.0, Lua["clicks"]);
 
-        GameObject canvas = new GameObject("canvas", typeof(RectTransform));
-        canvas.AddComponent<Canvas>();
-        canvas.AddComponent<GraphicRaycaster>();
         Image cover = new GameObject("cover", typeof(RectTransform)).AddComponent<Image>();
-        cover.transform.SetParent(canvas.transform, false);
+        cover.transform.SetParent(MainUIRoot, false);
         cover.rectTransform.anchorMin = Vector2.zero;
         cover.rectTransform.anchorMax = Vector2.one;
         cover.rectTransform.sizeDelta = Vector2.zero;

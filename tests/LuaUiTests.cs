@@ -1,6 +1,6 @@
 using System;
+using FenroLix.Common.Singleton;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,10 +10,8 @@ public class LuaUiTests : GameTest
 
     static GameObject Scene()
     {
-        new GameObject("T3Events", typeof(EventSystem), typeof(StandaloneInputModule));
-        GameObject canvas = new GameObject("T3Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
         GameObject panel = new GameObject("T3Panel", typeof(RectTransform));
-        panel.transform.SetParent(canvas.transform, false);
+        panel.transform.SetParent(MainUIRoot, false);
         GameObject btn = new GameObject("OkBtn", typeof(RectTransform), typeof(Image), typeof(Button));
         btn.transform.SetParent(panel.transform, false);
         new GameObject("T3Win");
@@ -25,19 +23,22 @@ public class LuaUiTests : GameTest
     public void LuaBindsButtonAndParentsWindow()
     {
         GameObject btn = Scene();
-        Lua.DoString(M + "t3clicked, t3old = nil, nil local panel = m:FindObject('T3Panel') " +
+        Lua.DoString(M + "t3clicked, t3old, t3clicks = nil, nil, nil local panel = m:FindObject('T3Panel') " +
             "m:LuaToCSharpUIButtonClick(m:GetUIButtonObjInChildren(panel), function() t3old = true end) " +
-            "m:LuaToCSharpUIButtonClick(panel, 'OkBtn', function(go) t3clicked = go end) " +
+            "m:LuaToCSharpUIButtonClick(panel, 'OkBtn', function(go) t3clicked = go t3clicks = (t3clicks or 0) + 1 end) " +
             "m:SetRectTransformParent(m:FindObject('T3Win'), panel)");
         Transform win = GameObject.Find("T3Win").transform;
         Assert.True(win is RectTransform);
         Assert.Equal("T3Panel", win.parent.name);
 
         Frames(1);
-        EngineHost.SetMouse(new Vector3(Screen.width / 2, Screen.height / 2), true);
-        EngineHost.SetMouse(new Vector3(Screen.width / 2, Screen.height / 2), false);
-        Frames(2);
+        Vector3 center = new Vector3(Screen.width / 2, Screen.height / 2);
+        Click(center);
+        Click(Vector3.zero);
+        TSingletonMono<uGUI_Init>.Instance.GetUINode(uGUI_Init.UINodeEnum.UILock).SetActive(true);
+        Click(center);
         Assert.Same(btn, Lua["t3clicked"]);
+        Assert.Equal(1.0, Lua["t3clicks"]);
         Assert.Null(Lua["t3old"]);
     }
 
@@ -63,7 +64,7 @@ public class LuaUiTests : GameTest
         Scene();
         Lua.DoString(M + "local ok, e = pcall(m.SetRectTransformParent, m, m:FindObject('T3Win')) t3e1 = tostring(ok) .. ' ' .. tostring(e) " +
             "ok, e = pcall(m.FindChild, m) t3e2 = tostring(ok) .. ' ' .. tostring(e) " +
-            "t3alive = m:FindChildByPath(m:FindObject('T3Canvas'), 'T3Panel/OkBtn')");
+            "t3alive = m:FindChildByPath(m:FindObject('MainUIRoot'), 'T3Panel/OkBtn')");
         Assert.StartsWith("false ", (string)Lua["t3e1"]);
         Assert.Contains("takes '2' arguments (expected 3)", (string)Lua["t3e1"]);
         Assert.StartsWith("false ", (string)Lua["t3e2"]);

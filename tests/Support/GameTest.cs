@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using FenroLix.Common.Singleton;
 using LuaInterface;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,15 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>A press and release of the mouse at a screen point, then the mouse moves away.</summary>
+    protected static void Click(Vector3 at)
+    {
+        EngineHost.SetMouse(at, true);
+        EngineHost.SetMouse(at, false);
+        EngineHost.SetMouse(Vector3.zero, false);
+        Frames(3);
+    }
+
     /// <summary>A UI node of the given size, centred on its parent.</summary>
     protected static RectTransform UI(string name, Transform parent, Vector2 size)
     {
@@ -54,6 +64,16 @@ public abstract class GameTest : IDisposable
         rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 0.5f);
         rt.sizeDelta = size;
         return rt;
+    }
+
+    /// <summary>MainUIRoot of the shipped UI root, built as the Init stage does (with its event system and UI camera).</summary>
+    protected static Transform MainUIRoot
+    {
+        get
+        {
+            TSingletonMono<uGUI_Init>.Instance.Initialize();
+            return TSingletonMono<uGUI_Init>.Instance.MainUIRootChild.transform;
+        }
     }
 
     /// <summary>Runs frames, giving worker threads real time, until done() or the time is up.</summary>

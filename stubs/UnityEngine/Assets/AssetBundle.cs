@@ -225,7 +225,8 @@ namespace UnityEngine
 
         // One node a line: "<path> [Component ...] [Component.member=value ...] [tag=..] [layer=..] [active=false]".
         // The path is relative to the root ("." is the root itself); missing parents are made on the way; a child of
-        // a node with a RectTransform gets one too; blank lines and lines starting with '#' are skipped.
+        // a node with a RectTransform gets one too; blank lines and lines starting with '#' are skipped. A member that
+        // takes a component is given the path of a node above it in the file (Canvas.worldCamera=UICamera).
         static GameObject BuildPrefab(string path, string name)
         {
             GameObject root = new GameObject(name, false, true);
@@ -241,7 +242,7 @@ namespace UnityEngine
                 GameObject go = Node(root, nodes, parts[0].Trim('/'));
                 for (int i = 1; i < parts.Length; i++)
                 {
-                    Apply(go, parts[i], path);
+                    Apply(go, parts[i], path, nodes);
                 }
             }
             return root;
@@ -270,7 +271,7 @@ namespace UnityEngine
             return go;
         }
 
-        static void Apply(GameObject go, string token, string file)
+        static void Apply(GameObject go, string token, string file, Dictionary<string, GameObject> nodes)
         {
             int eq = token.IndexOf('=');
             if (eq < 0)
@@ -311,7 +312,7 @@ namespace UnityEngine
             PropertyInfo p = ct.GetProperty(member, flags);
             if (p != null && p.CanWrite)
             {
-                p.SetValue(c, ParseValue(value, p.PropertyType));
+                p.SetValue(c, ParseValue(value, p.PropertyType, nodes));
                 return;
             }
             FieldInfo f = ct.GetField(member, flags);
@@ -320,12 +321,16 @@ namespace UnityEngine
                 Debug.LogWarning("Prefab " + file + ": " + ct.Name + " has no member " + member);
                 return;
             }
-            f.SetValue(c, ParseValue(value, f.FieldType));
+            f.SetValue(c, ParseValue(value, f.FieldType, nodes));
         }
 
-        // Numbers, bools, strings, enums, and vectors/colors written as comma-separated numbers.
-        static object ParseValue(string s, Type t)
+        // Numbers, bools, strings, enums, vectors/colors written as comma-separated numbers, and a node's component.
+        static object ParseValue(string s, Type t, Dictionary<string, GameObject> nodes)
         {
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                return nodes[s].GetComponent(t);
+            }
             if (t == typeof(string))
             {
                 return s;

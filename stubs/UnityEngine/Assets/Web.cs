@@ -1,8 +1,9 @@
-// Stand-in for Unity's WWW, WWWForm and UnityEngine.Networking.UnityWebRequest (engine not available here): HttpClient or the file system on a worker thread, observed by polling isDone.
+// Stand-in for Unity's WWW, WWWForm, Ping and UnityEngine.Networking.UnityWebRequest (engine not available here): HttpClient, the file system or an ICMP ping on a worker thread, observed by polling isDone.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -162,19 +163,40 @@ namespace UnityEngine
         public void Dispose() { m_job.Cancel(); }
     }
 
-    // One frame after creation it is done; no ICMP is sent here, so time stays -1 (unreachable).
+    // The ping goes out through System.Net.NetworkInformation.Ping on a worker thread; time is the round trip in ms, -1 when it failed.
     public sealed class Ping
     {
-        readonly int m_frame;
+        volatile bool m_done;
+        int m_time = -1;
 
         public Ping(string address)
         {
-            m_frame = Time.frameCount;
+            Task.Run(() =>
+            {
+                try
+                {
+                    using (System.Net.NetworkInformation.Ping p = new System.Net.NetworkInformation.Ping())
+                    {
+                        PingReply reply = p.Send(address, 1000);
+                        if (reply.Status == IPStatus.Success)
+                        {
+                            m_time = (int)reply.RoundtripTime;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+                finally
+                {
+                    m_done = true;
+                }
+            });
         }
 
-        public bool isDone { get { return Time.frameCount > m_frame; } }
+        public bool isDone { get { return m_done; } }
 
-        public int time { get { return -1; } }
+        public int time { get { return m_time; } }
 
         public void DestroyPing() { }
     }

@@ -85,6 +85,7 @@ public class LuaManager : TSingleton<LuaManager>
         L.BeginModule("Singleton");
         FenroLix_Common_Singleton_TSingleton_uGUI_LuaManagerWrap.Register(L);
         FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Ads_YomobManagerWrap.Register(L);
+        FenroLix_Common_Singleton_TSingletonMono_RootWrap.Register(L);
         L.EndModule();
         L.BeginModule("Ads");
         FenroLix_Common_Ads_YomobManagerWrap.Register(L);
@@ -92,6 +93,7 @@ public class LuaManager : TSingleton<LuaManager>
         L.EndModule();
         L.EndModule();
         uGUI_LuaManagerWrap.Register(L);
+        RootWrap.Register(L);
         L.EndModule();
     }
 

@@ -13,17 +13,18 @@ public class GameStateTests : GameTest
         public override void OnExit() { Exits++; }
     }
 
-    /// <summary>Lua creates a controller through the wrap, changes states by number, and the states call back into Lua or quit.</summary>
+    /// <summary>Lua drives Root's running controller through the wraps, changes states by number, and the states call back into Lua or quit.</summary>
     [Fact]
     public void Lua_DrivesStatesThroughWrap()
     {
+        Root root = new GameObject("Root").AddComponent<Root>();
+        Frames(1);
         LuaState lua = Lua;
         lua.DoString(@"local entered = {}
 for _, n in ipairs({'Enter', 'Loading', 'Normal', 'Reconnect', 'WaitQuit'}) do
   GameStateController['OnGameStateEnter_' .. n] = function() entered[#entered + 1] = n end
 end
-ctrl = GameStateController.New()
-ctrl:RegisterStates()
+ctrl = Root.Instance.controller
 for _, e in ipairs({7, 10, 11, 12}) do ctrl:ExecuteChangeState(e) end
 ctrl:ExecuteChangeState(8, 0.5)
 last = ctrl:GetCurrentState()
@@ -35,7 +36,7 @@ log = table.concat(entered, ',')");
         Assert.Equal(GameStateEnum.WaitQuit, ((GameState)lua["last"]).StateEnum);
         Assert.Contains("invalid arguments to method: GameStateController.ExecuteChangeState", (string)lua["badCount"]);
         Assert.Contains("invalid arguments to ctor method: GameStateController.New", (string)lua["badNew"]);
-        Assert.Equal(GameStateEnum.Quit, ((GameStateController)lua["ctrl"]).GetCurrentState().StateEnum);
+        Assert.Equal(GameStateEnum.Quit, root.controller.GetCurrentState().StateEnum);
         Assert.True(EngineHost.QuitRequested);
     }
 

@@ -86,6 +86,7 @@ public class LuaManager : TSingleton<LuaManager>
         FenroLix_Common_Singleton_TSingleton_uGUI_LuaManagerWrap.Register(L);
         FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Ads_YomobManagerWrap.Register(L);
         FenroLix_Common_Singleton_TSingletonMono_RootWrap.Register(L);
+        FenroLix_Common_Singleton_TSingleton_SystemLoginGatewayWrap.Register(L);
         L.EndModule();
         L.BeginModule("Ads");
         FenroLix_Common_Ads_YomobManagerWrap.Register(L);
@@ -94,6 +95,7 @@ public class LuaManager : TSingleton<LuaManager>
         L.EndModule();
         uGUI_LuaManagerWrap.Register(L);
         RootWrap.Register(L);
+        SystemLoginGatewayWrap.Register(L);
         L.EndModule();
     }
 

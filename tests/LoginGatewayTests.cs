@@ -24,9 +24,8 @@ public class LoginGatewayTests : GameTest
     static void Login(LocalServer server)
     {
         Lua.DoString("T2Ok = nil T2Fail = nil T2Notice = nil function T2LoginOk(...) T2Ok = table.concat({...}, '|') end "
-            + "function T2LoginFail(code) T2Fail = code end function ShowServerInfoDialogue(text) T2Notice = text end");
-        SystemLoginGateway.Instance.ReqLoginByUserName("tester", server.Url + "/gw/", "android",
-            Lua.GetFunction("T2LoginOk"), Lua.GetFunction("T2LoginFail"));
+            + "function T2LoginFail(code) T2Fail = code end function ShowServerInfoDialogue(text) T2Notice = text end "
+            + "SystemLoginGateway.Instance:ReqLoginByUserName('tester', '" + server.Url + "/gw/', 'android', T2LoginOk, T2LoginFail)");
     }
 
     /// <summary>Code 1: the reply's fields reach Lua's success callback while the login state polls.</summary>

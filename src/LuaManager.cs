@@ -87,6 +87,7 @@ public class LuaManager : TSingleton<LuaManager>
         FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Ads_YomobManagerWrap.Register(L);
         FenroLix_Common_Singleton_TSingletonMono_RootWrap.Register(L);
         FenroLix_Common_Singleton_TSingleton_SystemLoginGatewayWrap.Register(L);
+        FenroLix_Common_Singleton_TSingleton_SystemTimeWrap.Register(L);
         L.EndModule();
         L.BeginModule("Ads");
         FenroLix_Common_Ads_YomobManagerWrap.Register(L);
@@ -96,6 +97,7 @@ public class LuaManager : TSingleton<LuaManager>
         uGUI_LuaManagerWrap.Register(L);
         RootWrap.Register(L);
         SystemLoginGatewayWrap.Register(L);
+        SystemTimeWrap.Register(L);
         L.EndModule();
     }
 

@@ -115,6 +115,15 @@ namespace LuaInterface
             return Get(L).ToNumber(idx);
         }
 
+        public static long tolua_checkint64(IntPtr L, int idx)
+        {
+            if (!Get(L).IsNumber(idx))
+            {
+                throw ToLua.ArgError(L, idx, "int64");
+            }
+            return Get(L).IsInteger(idx) ? Get(L).ToInteger(idx) : (long)Get(L).ToNumber(idx);
+        }
+
         public static bool luaL_checkboolean(IntPtr L, int idx)
         {
             if (Get(L).Type(idx) != LuaType.Boolean)

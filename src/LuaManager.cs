@@ -88,9 +88,13 @@ public class LuaManager : TSingleton<LuaManager>
         FenroLix_Common_Singleton_TSingletonMono_RootWrap.Register(L);
         FenroLix_Common_Singleton_TSingleton_SystemLoginGatewayWrap.Register(L);
         FenroLix_Common_Singleton_TSingleton_SystemTimeWrap.Register(L);
+        FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Timer_TimerManagerWrap.Register(L);
         L.EndModule();
         L.BeginModule("Ads");
         FenroLix_Common_Ads_YomobManagerWrap.Register(L);
+        L.EndModule();
+        L.BeginModule("Timer");
+        FenroLix_Common_Timer_TimerManagerWrap.Register(L);
         L.EndModule();
         L.EndModule();
         L.EndModule();

@@ -1,48 +1,34 @@
 using System;
 using FenroLix.Common.Timer;
-using LuaInterface;
 using Xunit;
 
 public class TimerTests : GameTest
 {
-    static readonly LuaCSFunction RemoveFromLua = L =>
-    {
-        TimerManager.Instance.RemoveTimer(LuaDLL.lua_tostring(L, 1));
-        return 0;
-    };
-
     static int Hits(string key)
     {
         return Convert.ToInt32(Lua["T2Hits." + key]);
     }
 
-    static void Create(string key, float interval)
-    {
-        TimerManager.Instance.CreateTimer(key, interval, Lua.GetFunction("T2Timer_" + key));
-    }
-
     public TimerTests()
     {
-        Lua.RegFunction("T2RemoveTimer", RemoveFromLua);
-        Lua.DoString("T2Hits = {a = 0, b = 0, self = 0, other = 0, victim = 0} "
+        Lua.DoString("T2Timers = FenroLix.Common.Timer.TimerManager.Instance T2Hits = {a = 0, b = 0, self = 0, other = 0, victim = 0} "
             + "for _, k in ipairs({'a', 'b', 'self', 'other', 'victim'}) do _G['T2Timer_' .. k] = function() T2Hits[k] = T2Hits[k] + 1 end end "
-            + "function T2Timer_self() T2Hits.self = T2Hits.self + 1 T2RemoveTimer('self') end "
-            + "function T2Timer_other() T2Hits.other = T2Hits.other + 1 T2RemoveTimer('victim') end");
+            + "function T2Timer_self() T2Hits.self = T2Hits.self + 1 T2Timers:RemoveTimer('self') end "
+            + "function T2Timer_other() T2Hits.other = T2Hits.other + 1 T2Timers:RemoveTimer('victim') end");
     }
 
     /// <summary>A Lua timer fires on the first frame, then each time its interval has passed; a duplicate key is ignored.</summary>
     [Fact]
     public void LuaTimerRepeatsOnItsInterval()
     {
-        Create("a", 0.25f);
-        TimerManager.Instance.CreateTimer("a", 0.1f, Lua.GetFunction("T2Timer_b"));
+        Lua.DoString("T2Timers:CreateTimer('a', 0.25, T2Timer_a) T2Timers:CreateTimer('a', 0.1, T2Timer_b)");
         Frames(10, 0.1f);
         Assert.Equal(4, Hits("a"));
         Assert.Equal(0, Hits("b"));
-        TimerManager.Instance.SetTimerStop("a", true);
+        Lua.DoString("T2Timers:SetTimerStop('a', true)");
         Frames(5, 0.1f);
         Assert.Equal(4, Hits("a"));
-        TimerManager.Instance.SetTimerStop("a", false);
+        Lua.DoString("T2Timers:SetTimerStop('a', false)");
         Frames(1, 0.1f);
         Assert.Equal(5, Hits("a"));
     }
@@ -51,9 +37,7 @@ public class TimerTests : GameTest
     [Fact]
     public void TimersRemovedInsideCallbacksStop()
     {
-        Create("self", 0.05f);
-        Create("other", 0.05f);
-        Create("victim", 0.05f);
+        Lua.DoString("for _, k in ipairs({'self', 'other', 'victim'}) do T2Timers:CreateTimer(k, 0.05, _G['T2Timer_' .. k]) end");
         Frames(10, 0.1f);
         Assert.Equal(1, Hits("self"));
         Assert.Equal(1, Hits("victim"));

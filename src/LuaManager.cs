@@ -85,13 +85,23 @@ public class LuaManager : TSingleton<LuaManager>
         L.BeginModule("Singleton");
         FenroLix_Common_Singleton_TSingleton_uGUI_LuaManagerWrap.Register(L);
         FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Ads_YomobManagerWrap.Register(L);
+        FenroLix_Common_Singleton_TSingletonMono_RootWrap.Register(L);
+        FenroLix_Common_Singleton_TSingleton_SystemLoginGatewayWrap.Register(L);
+        FenroLix_Common_Singleton_TSingleton_SystemTimeWrap.Register(L);
+        FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Timer_TimerManagerWrap.Register(L);
         L.EndModule();
         L.BeginModule("Ads");
         FenroLix_Common_Ads_YomobManagerWrap.Register(L);
         L.EndModule();
+        L.BeginModule("Timer");
+        FenroLix_Common_Timer_TimerManagerWrap.Register(L);
+        L.EndModule();
         L.EndModule();
         L.EndModule();
         uGUI_LuaManagerWrap.Register(L);
+        RootWrap.Register(L);
+        SystemLoginGatewayWrap.Register(L);
+        SystemTimeWrap.Register(L);
         L.EndModule();
     }
 

@@ -1,6 +1,5 @@
 using System;
 using LuaInterface;
-using UnityEngine;
 
 /// <summary>
 /// Lua binding for the generic singleton base of uGUI_LuaManager, so that Lua reaches the

@@ -11,9 +11,4 @@ public struct IntVector2
         this.x = x;
         this.y = y;
     }
-
-    public override string ToString()
-    {
-        return string.Format("({0}, {1})", x, y);
-    }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using LuaInterface;
 using FenroLix.Common.Singleton;
@@ -103,15 +102,6 @@ public class LuaManager : TSingleton<LuaManager>
         SystemLoginGatewayWrap.Register(L);
         SystemTimeWrap.Register(L);
         L.EndModule();
-    }
-
-    public void Dispose()
-    {
-        if (lua != null)
-        {
-            lua.Dispose();
-            lua = null;
-        }
     }
 
     LuaFunction GetFunction(string funcName, params object[] args)

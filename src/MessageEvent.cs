@@ -17,23 +17,6 @@ public static class MessageEvent
         listeners[eventType] = Delegate.Combine(d, handler);
     }
 
-    public static void RemoveListener<T>(string eventType, Action<T> handler)
-    {
-        Delegate d;
-        if (listeners.TryGetValue(eventType, out d))
-        {
-            d = Delegate.Remove(d, handler);
-            if (d == null)
-            {
-                listeners.Remove(eventType);
-            }
-            else
-            {
-                listeners[eventType] = d;
-            }
-        }
-    }
-
     /// <summary>
     /// Nobody listening is fine; listeners registered with another argument type are logged.
     /// </summary>

@@ -1,4 +1,3 @@
-using System;
 using FenroLix.Common.Ads;
 using Together;
 using UnityEngine;

@@ -10,8 +10,7 @@ public class AudioTests : GameTest
     [InlineData("True", "true", false, true)]
     public void StartAppliesStoredSettings(string music, string sound, bool musicMute, bool soundMute)
     {
-        PlayerPrefs.DeleteKey("Audio_Music_Value");
-        PlayerPrefs.DeleteKey("Audio_Sound_Effect_Value");
+        ClearSandbox();
         if (music != null)
         {
             PlayerPrefs.SetString("Audio_Music_Value", music);

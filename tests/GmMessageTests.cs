@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenroLix.Msic.Editor;
+using LuaInterface;
 using Xunit;
 using Info = FenroLix.Msic.Editor.GMMessage.SendMsgValueInfo;
 using Table = FenroLix.Msic.Editor.GMMessage.SendMsgInfoTable;
@@ -36,7 +37,7 @@ public class GmMessageTests : GameTest
         Assert.Equal(1201, System.Convert.ToInt32(Lua["T2GmId"]));
         Assert.Equal("bob|x|true|2.5|0.0|nil|7.5|a", Lua["T2GmFlat"]);
 
-        GMMessage.Instance.GetSendMessageFromLua("Login", Lua.GetTable("T2GmTable"));
+        GMMessage.Instance.GetSendMessageFromLua("Login", (LuaTable)Lua["T2GmTable"]);
         GMMessage.GMShowData shown = GMMessage.Instance.showSendDataList.Last();
         Assert.Equal("Login", shown.msgName);
         Dictionary<string, string> top = Values(shown.receiveMsgInfo);

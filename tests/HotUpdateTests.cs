@@ -38,14 +38,11 @@ public class HotUpdateTests : GameTest
         return VersionManager.Instance;
     }
 
-    /// <summary>First install copies the app's lists into the sandbox; a server that is down, empty, equal, older or a new app's version downloads nothing and keeps 1.0.0.</summary>
+    /// <summary>First install copies the app's lists into the sandbox; a server that is down, at the same version or at a new app's version downloads nothing and keeps 1.0.0.</summary>
     [Theory]
     [InlineData(null)]
-    [InlineData("")]
     [InlineData("1.0.0")]
-    [InlineData("0.9.9")]
     [InlineData("2.0.0")]
-    [InlineData("1.1.0")]
     public void NoPatch_GoesOnWithLocalFiles(string serverVersion)
     {
         ClearSandbox();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using FenroLix.Common.Singleton;
-using UnityEngine;
 using Xunit;
 
 public class WebViewTests : GameTest

@@ -422,28 +422,6 @@ return { wrap = wrap, newclass = newclass, getpath = getpath, setpath = setpath,
             return null;
         }
 
-        public LuaTable GetTable(string fullPath, bool beLogMiss = true)
-        {
-            int top = Lua.GetTop();
-            try
-            {
-                PushPath(fullPath);
-                if (lua.Type(-1) == LuaType.Table)
-                {
-                    return new LuaTable(this, MakeRef());
-                }
-            }
-            finally
-            {
-                lua.SetTop(top);
-            }
-            if (beLogMiss)
-            {
-                UnityEngine.Debug.LogWarning("Lua table " + fullPath + " not exists");
-            }
-            return null;
-        }
-
         public LuaTable NewTable(int narr = 0, int nrec = 0)
         {
             Lua.CreateTable(narr, nrec);

@@ -23,7 +23,6 @@ namespace Together
 
         static string appID;
         static bool ready;
-        static readonly Dictionary<string, string> config = new Dictionary<string, string>();
         static TGSDKRunner runner;
 
         public static void Initialize(string applicationID)
@@ -33,7 +32,6 @@ namespace Together
 
         public static void SetSDKConfig(string key, string value)
         {
-            config[key] = value;
         }
 
         // The answer arrives on the next frame: ready after Initialize, failed before it.

@@ -1,7 +1,4 @@
 // Stand-in for the Unity UI Extensions UILineRenderer (package not available here): a Graphic that builds one quad per line segment.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine.UI.Extensions
 {
     public class UILineRenderer : MaskableGraphic

@@ -1,7 +1,6 @@
 // Stand-in for the UniWebView package: loads pages with HttpClient and raises the page events; no drawing.
 // Test hook: PressBackKey() stands in for the device's back key (there is no key input here).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
@@ -33,10 +32,6 @@ public class UniWebView : MonoBehaviour
     bool startRaised;
     string pendingMessage;
     bool backButtonEnabled = true;
-    bool showToolbar;
-    RectTransform referenceRectTransform;
-
-    public string Url { get; private set; }
     public bool Visible { get; private set; }
 
     public void SetBackButtonEnabled(bool enabled)
@@ -46,12 +41,10 @@ public class UniWebView : MonoBehaviour
 
     public void SetShowToolbar(bool show)
     {
-        showToolbar = show;
     }
 
     public void SetReferenceRectTransform(GameObject obj)
     {
-        referenceRectTransform = obj.GetComponent<RectTransform>();
     }
 
     public void Show()
@@ -76,7 +69,6 @@ public class UniWebView : MonoBehaviour
     public void Load(string url)
     {
         Stop();
-        Url = url;
         if (url.StartsWith("uniwebview://", StringComparison.OrdinalIgnoreCase))
         {
             pendingMessage = url;
@@ -127,10 +119,9 @@ public class UniWebView : MonoBehaviour
     {
         if (pendingMessage != null)
         {
-            string raw = pendingMessage;
             pendingMessage = null;
             if (OnMessageReceived != null)
-                OnMessageReceived(this, new UniWebViewMessage(raw));
+                OnMessageReceived(this, new UniWebViewMessage());
         }
         if (pending == null)
             return;
@@ -163,24 +154,7 @@ public class UniWebView : MonoBehaviour
     }
 }
 
-// A message sent by a page as "uniwebview://path?key=value&...".
+// A message sent by a page as a "uniwebview://" URL; the game's handler reads nothing of it.
 public class UniWebViewMessage
 {
-    public Dictionary<string, string> Args { get; private set; }
-
-    public UniWebViewMessage(string rawMessage)
-    {
-        Args = new Dictionary<string, string>();
-        int schemeEnd = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        string rest = schemeEnd < 0 ? rawMessage : rawMessage.Substring(schemeEnd + 3);
-        int q = rest.IndexOf('?');
-        if (q < 0)
-            return;
-        foreach (string pair in rest.Substring(q + 1).Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-        {
-            int eq = pair.IndexOf('=');
-            string key = Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq));
-            Args[key] = eq < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
-        }
-    }
 }

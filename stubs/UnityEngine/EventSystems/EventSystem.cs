@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.EventSystems (engine not available here): UIBehaviour, event data, handlers, ExecuteEvents, EventSystem with a mouse input module.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems

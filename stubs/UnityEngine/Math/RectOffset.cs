@@ -11,10 +11,5 @@ namespace UnityEngine
         public RectOffset()
         {
         }
-
-        public override string ToString()
-        {
-            return "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
-        }
     }
 }

@@ -1,9 +1,7 @@
 // Stand-in for Unity's UnityEngine.Vector4 (engine not available here): 4D vector math.
-using System;
-
 namespace UnityEngine
 {
-    public struct Vector4 : IEquatable<Vector4>
+    public struct Vector4
     {
         public float x;
         public float y;
@@ -25,10 +23,5 @@ namespace UnityEngine
 
         public static bool operator ==(Vector4 a, Vector4 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
-
-        public bool Equals(Vector4 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Vector4 && Equals((Vector4)other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return "(" + Mathf.Fmt(x) + ", " + Mathf.Fmt(y) + ", " + Mathf.Fmt(z) + ", " + Mathf.Fmt(w) + ")"; }
     }
 }

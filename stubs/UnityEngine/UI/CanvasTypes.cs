@@ -186,8 +186,6 @@ namespace UnityEngine
     public sealed class CanvasRenderer : Component
     {
         Color m_Color = Color.white;
-        Material m_Material;
-        Texture m_Texture;
 
         public bool cull { get; set; }
 
@@ -198,7 +196,7 @@ namespace UnityEngine
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
 
-        public void SetMaterial(Material material, Texture texture) { m_Material = material; m_Texture = texture; }
+        public void SetMaterial(Material material, Texture texture) { }
 
         internal void SetMesh(List<UIVertex> verts, List<int> inds)
         {

@@ -1,7 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI Image (engine not available here): meshes built, nothing drawn.
 using System;
-using System.Collections.Generic;
-using UnityEngine.EventSystems;
 using UnityEngine.Sprites;
 
 namespace UnityEngine.UI

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI layout system (engine not available here): the LayoutGroup base and LayoutRebuilder.
-using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 

@@ -266,17 +266,8 @@ namespace UnityEngine.UI
     public class Dropdown : Selectable
     {
         [Serializable]
-        public class OptionData
-        {
-            [SerializeField] string m_Text;
-
-            public OptionData(string text) { m_Text = text; }
-        }
-
-        [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         protected Dropdown() { }
@@ -285,7 +276,6 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> options)
         {
-            foreach (string s in options) m_Options.Add(new OptionData(s));
         }
     }
 }

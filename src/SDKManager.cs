@@ -49,6 +49,7 @@ public class SDKManager : TSingleton<SDKManager>
 
     Action finishInitCall;
     Action<bool> lbsLocationEndCall;
+    Coroutine lbsLocationEndCheck;
     Action<string> shareEndCall;
     Action<string> loginEndCall;
     Action<string> dyncGetPhoneInfoCall;
@@ -105,7 +106,11 @@ public class SDKManager : TSingleton<SDKManager>
     {
         this.lbsLocationEndCall = lbsLocationEndCall;
 
-        TSingletonMono<CoroutineBehaviour>.Instance.StartCoroutine(CheckLbsLocationEnd());
+        if (lbsLocationEndCheck != null)
+        {
+            TSingletonMono<CoroutineBehaviour>.Instance.StopCoroutine(lbsLocationEndCheck);
+        }
+        lbsLocationEndCheck = TSingletonMono<CoroutineBehaviour>.Instance.StartCoroutine(CheckLbsLocationEnd());
 
         TSingletonMono<AndroidAgent>.Instance.SendMsg(ActionType.Req_LBSPos, string.Empty);
     }

@@ -41,6 +41,7 @@ public class SystemLoginGame : TSingleton<SystemLoginGame>
             this.OnConnectFailedLuaCall = OnConnectFailedLuaCall;
 
             TSingletonMono<NetManager>.Instance.Close();
+            TSingletonMono<NetManager>.Instance.OnReceiveNetEvent -= OnReceiveNetEvent;
             TSingletonMono<NetManager>.Instance.OnReceiveNetEvent += OnReceiveNetEvent;
             
             TSingletonMono<NetManager>.Instance.Connect(ip,port);

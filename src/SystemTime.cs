@@ -32,7 +32,10 @@ public class SystemTime:TSingleton<SystemTime>
     private System.Collections.IEnumerator Ping(string ip,LuaFunction endCall)
     {
         ping = new Ping(ip);
-        yield return ping.isDone;
+        while (!ping.isDone)
+        {
+            yield return null;
+        }
         var time = ping.time;
         ping.DestroyPing();
         ping = null;

@@ -238,12 +238,14 @@ public class VersionManager : TSingletonMono<VersionManager>
         if (null != request.error)
         {
             Debug.LogError(string.Format("request is error:{0},responseCode:{1}", request.error, request.responseCode));
+            request.Dispose();
             onCheckServerStateCallback(ServerVersionState.Error);
             yield break;
         }
         else
         {
             string serverVersion = request.downloadHandler.text.Trim();
+            request.Dispose();
             if (string.IsNullOrEmpty(serverVersion))
             {
                 Debug.LogError("check server version is null or empty");
@@ -324,13 +326,15 @@ public class VersionManager : TSingletonMono<VersionManager>
 
         UnityWebRequest request = this.GetServerFileRequest(FILES_TXT);
         yield return request.SendWebRequest();
-        if (request.isNetworkError)
+        if (null != request.error)
         {
+            request.Dispose();
             downloadUpdateFilesCallback(UpdateFileState.Failture);
             yield break;
         }
 
         ServerFileContent = request.downloadHandler.text.Trim();
+        request.Dispose();
         var contents = ServerFileContent.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
         Array.ForEach(contents, (content) => {
@@ -373,8 +377,9 @@ public class VersionManager : TSingletonMono<VersionManager>
         {
             this.request = this.GetServerFileRequest(iter.Value.filePath);
             yield return this.request.SendWebRequest();
-            if (this.request.isNetworkError)
+            if (null != this.request.error)
             {
+                this.request.Dispose();
                 this.isDownload = false;
                 downloadServerFilesCallback(DownloadServerFilesState.Error);
                 yield break;
@@ -389,6 +394,7 @@ public class VersionManager : TSingletonMono<VersionManager>
                 }
                 File.Delete(fileName);
                 File.WriteAllBytes(fileName, this.request.downloadHandler.data);
+                this.request.Dispose();
                 this.value += iter.Value.fileSize;
             }
         }
@@ -508,10 +514,12 @@ public class VersionManager : TSingletonMono<VersionManager>
         yield return request.SendWebRequest();
         if (null != request.error)
         {
+            request.Dispose();
             callback.Invoke(true);
             yield break;
         }
         var serverVersion = request.downloadHandler.text.Trim();
+        request.Dispose();
         var cloudVersionInfo = new VersionInfo(serverVersion);
 
         if (sandVersionInfo.CompareWith(cloudVersionInfo) == VersionInfo.VersionState.None)

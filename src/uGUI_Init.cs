@@ -199,6 +199,7 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
 
     private Dictionary<string, LuaRepeatInvokeFunction> luaRepeatInvokeFunctionDic = new Dictionary<string, LuaRepeatInvokeFunction>();
     private List<string> luaRepeatInvokeFunctionDeleteList = new List<string>();
+    private Coroutine findCoroutine;
 
     #endregion
 
@@ -266,17 +267,20 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
                     // it never fires.
                     if (luaExecuteInvokeList[i].invokeTime <= 0)
                     {
-                        if (luaExecuteInvokeList[i].luaFunc != null)
+                        LuaFunctionInvokeStruct fired = luaExecuteInvokeList[i];
+                        if (fired.luaFunc != null)
                         {
-                            luaExecuteInvokeList[i].luaFunc.Call();
+                            fired.luaFunc.Call();
                         }
-                        // Re-checks the index because the Lua callback just run can shrink the
-                        // list, for example through RemoveDelegateLuaFunctionToUnityInovke,
-                        // leaving i past the end.
-                        if (i < luaExecuteInvokeList.Count)
+                        // The Lua callback just run can remove entries, for example through
+                        // RemoveDelegateLuaFunctionToUnityInovke, so the fired entry is found again;
+                        // the entries before it are the ones not visited yet.
+                        int index = luaExecuteInvokeList.IndexOf(fired);
+                        if (index >= 0)
                         {
-                            luaExecuteInvokeList.RemoveAt(i);
+                            luaExecuteInvokeList.RemoveAt(index);
                         }
+                        i = index >= 0 ? index : Math.Min(i, luaExecuteInvokeList.Count);
                     }
                     else
                     {
@@ -376,9 +380,9 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
     {
         if (luaRepeatInvokeFunctionDic.Count > 0)
         {
-            // Keys are collected and removed after enumeration ends, since removing from a
-            // Dictionary while enumerating it throws.
-            var enumer = luaRepeatInvokeFunctionDic.GetEnumerator();
+            // A copy is walked, since a Lua callback may add or remove entries; keys that can no
+            // longer fire are removed afterwards.
+            var enumer = new List<KeyValuePair<string, LuaRepeatInvokeFunction>>(luaRepeatInvokeFunctionDic).GetEnumerator();
             while (enumer.MoveNext()) {
                 enumer.Current.Value.Update();
                 if (enumer.Current.Value.CanDelete())
@@ -545,12 +549,14 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
     {
         if (agrs != null && agrs.Count == 2)
         {
-            // Stopping by name does not stop a coroutine started from an IEnumerator, so an
-            // earlier search can keep running alongside the new one.
-            StopCoroutine("Find");
+            // An earlier search that is still polling stops.
+            if (findCoroutine != null)
+            {
+                StopCoroutine(findCoroutine);
+            }
             string objName = agrs[0] as string;
             Action<GameObject> findFinishCallBack = agrs[1] as Action<GameObject>;
-            StartCoroutine(Find(objName, findFinishCallBack));
+            findCoroutine = StartCoroutine(Find(objName, findFinishCallBack));
         }
         else
         {

@@ -61,15 +61,20 @@ public class HotUpdateTests : GameTest
         Assert.False(Directory.Exists(Patch("assets")));
     }
 
-    /// <summary>A newer mini version downloads the files whose md5 differs or that are new (not version.txt), then writes the server's list and version.</summary>
-    [Fact]
-    public void HotPatch_DownloadsChangedFilesAndWritesServerVersion()
+    static void InstallVersion100()
     {
         ClearSandbox();
         Directory.CreateDirectory(Globals.SandboxHotpatch);
         File.WriteAllText(Patch("record.txt"), App("record.txt"));
         File.WriteAllText(Patch("version.txt"), "1.0.0");
         File.WriteAllText(Patch("files.txt"), "version.txt|v0|5\ndata/same.txt|m1|4\ndata/changed.txt|m2|4\n");
+    }
+
+    /// <summary>A newer mini version downloads the files whose md5 differs or that are new (not version.txt), then writes the server's list and version.</summary>
+    [Fact]
+    public void HotPatch_DownloadsChangedFilesAndWritesServerVersion()
+    {
+        InstallVersion100();
         string list = "version.txt|v1|5\ndata/same.txt|m1|9\ndata/changed.txt|m3|7\ndata/new.txt|m4|5";
         VersionManager manager;
         using (LocalServer server = Serve(new Dictionary<string, string> { { "version.txt", "1.0.1\n" }, { "files.txt", list + "\n" },
@@ -84,6 +89,26 @@ public class HotUpdateTests : GameTest
         Assert.Equal(list, File.ReadAllText(Patch("files.txt")));
         Assert.Equal("1.0.1", File.ReadAllText(Patch("version.txt")));
         Assert.Equal("1.0.1", manager.CurrentVersion.ToString());
+    }
+
+    /// <summary>A file list or patch file the server answers with an HTTP error is not taken: nothing is written and the version stays.</summary>
+    [Theory]
+    [InlineData("files.txt")]
+    [InlineData("data/new.txt")]
+    public void HotPatch_HttpErrorKeepsLocalFiles(string missing)
+    {
+        InstallVersion100();
+        Dictionary<string, string> files = new Dictionary<string, string> { { "version.txt", "1.0.1" }, { "files.txt", "data/new.txt|m4|5" }, { "data/new.txt", "added" } };
+        files.Remove(missing);
+        VersionManager manager;
+        using (LocalServer server = Serve(files))
+        {
+            manager = RunToLogin(server.Url);
+        }
+        Assert.False(File.Exists(Patch("data/new.txt")));
+        Assert.Equal("version.txt|v0|5\ndata/same.txt|m1|4\ndata/changed.txt|m2|4\n", File.ReadAllText(Patch("files.txt")));
+        Assert.Equal("1.0.0", File.ReadAllText(Patch("version.txt")));
+        Assert.Equal("1.0.0", manager.CurrentVersion.ToString());
     }
 
     /// <summary>A sandbox left by another app record loses its patches and gets the app's files again.</summary>

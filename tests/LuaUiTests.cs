@@ -18,7 +18,7 @@ public class LuaUiTests : GameTest
         return btn;
     }
 
-    /// <summary>Job 13: from Lua, bind a button found in a panel (the latest binding replaces the earlier), re-parent a window; a real mouse click reaches Lua.</summary>
+    /// <summary>Job 13: from Lua, bind a button found in a panel (the latest binding replaces the earlier), re-parent a window; a real mouse click reaches Lua; the button's image turns gray.</summary>
     [Fact]
     public void LuaBindsButtonAndParentsWindow()
     {
@@ -40,6 +40,10 @@ public class LuaUiTests : GameTest
         Assert.Same(btn, Lua["t3clicked"]);
         Assert.Equal(1.0, Lua["t3clicks"]);
         Assert.Null(Lua["t3old"]);
+
+        Lua.DoString(M + "m:SetImageGray(t3clicked)");
+        Color gray = btn.GetComponent<Image>().color;
+        Assert.True(gray.r == gray.g && gray.g == gray.b && gray.r < 1f, gray.r + " " + gray.g + " " + gray.b);
     }
 
     /// <summary>AddRepeatFunction from Lua rejects an empty key or a non-positive interval and first calls one interval after registration, up to its count.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Xunit;
 
 public class SystemTimeTests : GameTest
@@ -20,8 +19,6 @@ public class SystemTimeTests : GameTest
         {
             Lua.DoString("T1PingTime = nil");
             SystemTime.Instance.StartPingTime(address, Lua.GetFunction("T1Ping"));
-            // SystemTime reads ping.time on the next frame (it yields a bool), so that frame comes after the reply or the 1 s timeout.
-            Thread.Sleep(1100);
             Assert.True(RunUntil(() => Lua["T1PingTime"] != null));
             double time = Convert.ToDouble(Lua["T1PingTime"]);
             Assert.True(address == "127.0.0.1" ? time >= 0 : time == -1, address + " gave " + time);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using FenroLix.Common.Pool;
 using FenroLix.Common.Timer;
 using Xunit;
 
@@ -43,5 +45,25 @@ public class TimerTests : GameTest
         Assert.Equal(1, Hits("victim"));
         Assert.Equal(10, Hits("other"));
         Assert.Single(TimerManager.Instance.GetAllTimers());
+
+        // The released removal list is no longer the manager's: a list another part takes from the pool stays its own.
+        List<TimerItem> taken = ListPool<TimerItem>.Get();
+        Lua.DoString("T2Timers:RemoveTimer('other')");
+        Assert.Empty(taken);
+    }
+
+    /// <summary>A callback that creates a timer or clears them all leaves the frame's other timers running; none runs after Clear.</summary>
+    [Fact]
+    public void CallbacksCreateAndClearTimers()
+    {
+        Lua.DoString("T2Timers:CreateTimer('self', 0.05, function() if T2Clear then T2Timers:Clear() else T2Timers:CreateTimer('a', 0.05, T2Timer_a) end end) "
+            + "T2Timers:CreateTimer('b', 0.05, T2Timer_b)");
+        Frames(3, 0.1f);
+        Assert.Equal(3, Hits("b"));
+        Assert.Equal(2, Hits("a"));
+        Lua.DoString("T2Clear = true");
+        Frames(1, 0.1f);
+        Assert.Equal(3, Hits("b"));
+        Assert.Empty(TimerManager.Instance.GetAllTimers());
     }
 }

@@ -41,7 +41,7 @@ public class UiInitTests : GameTest
         Assert.NotNull(Init.headCamera);
     }
 
-    /// <summary>Delayed Lua invokes fire once after their delay (a named one can be cancelled); repeats fire at 0, interval... up to their count, then are dropped.</summary>
+    /// <summary>Delayed Lua invokes fire once after their delay (a named one can be cancelled, also by another's callback); repeats fire at 0, interval... up to their count, then are dropped; a repeat's callback may add another.</summary>
     [Fact]
     public void LuaInvokesFollowFrames()
     {
@@ -49,7 +49,11 @@ public class UiInitTests : GameTest
         Lua.DoString("t3n = {} local m = FenroLix.Common.Singleton.TSingleton_uGUI_LuaManager.Instance " +
             "m:DelegateLuaFunctionToUnityInvoke(function() t3n.d = (t3n.d or 0) + 1 end, 0.5) " +
             "m:DelegateLuaFunctionToUnityInvokeName(function() t3n.x = 1 end, 0.5, 'gone') " +
-            "m:RemoveDelegateLuaFunctionToUnityInovke('gone')");
+            "m:RemoveDelegateLuaFunctionToUnityInovke('gone') " +
+            "m:DelegateLuaFunctionToUnityInvokeName(function() t3n.x = 1 end, 5, 'later') " +
+            "m:DelegateLuaFunctionToUnityInvoke(function() t3n.c = (t3n.c or 0) + 1 m:RemoveDelegateLuaFunctionToUnityInovke('later') end, 0.5) " +
+            "m:DelegateLuaFunctionToUnityInvoke(function() t3n.e = (t3n.e or 0) + 1 end, 1) " +
+            "m:AddRepeatFunction('adder', 0.25, function() m:AddRepeatFunction('added', 0.25, function() t3n.a = (t3n.a or 0) + 1 end) end, 1)");
         init.AddRepeatFunction(new uGUI_Init.LuaRepeatInvokeFunction { key = "r", luaFunc = Counter("r"), interval = 0.5f, expectInvokeCount = 3 });
         init.AddRepeatFunction(new uGUI_Init.LuaRepeatInvokeFunction { key = "z", luaFunc = Counter("z"), interval = 0.5f, expectInvokeCount = 0 });
         init.AddRepeatFunction(new uGUI_Init.LuaRepeatInvokeFunction { key = "k", luaFunc = Counter("k"), interval = 0.5f });
@@ -65,7 +69,7 @@ public class UiInitTests : GameTest
         Assert.Equal(2, Count("r"));
         init.RemoveRepeatFunction("k");
         Frames(10, 0.25f);
-        Assert.Equal(new[] { 1, 3, 0, 2, 0 }, new[] { Count("d"), Count("r"), Count("z"), Count("k"), Count("x") });
+        Assert.Equal(new[] { 1, 3, 0, 2, 0, 1, 1, 12 }, new[] { Count("d"), Count("r"), Count("z"), Count("k"), Count("x"), Count("c"), Count("e"), Count("a") });
         Assert.True(init.AddRepeatFunction(new uGUI_Init.LuaRepeatInvokeFunction { key = "r" }));
     }
 }

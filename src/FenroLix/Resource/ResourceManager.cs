@@ -78,10 +78,9 @@ namespace FenroLix.Resource
             }
 
             string ext		   = Path.GetExtension(audioPath);
-            // IndexOf finds the first occurrence of the extension, so a path that repeats it
-            // earlier is cut short. For "ui/click.wav" the extension is ".wav", the index is 8 and
-            // the path becomes "ui/click".
-            int    nExtraIndex = audioPath.IndexOf(ext);
+            // The extension is cut from the end. For "ui/click.wav" the extension is ".wav", the
+            // index is 8 and the path becomes "ui/click".
+            int    nExtraIndex = audioPath.Length - ext.Length;
 
             string pathTemp = audioPath.Substring(0, nExtraIndex);
 

@@ -265,8 +265,6 @@ namespace UnityEngine.Networking
 
         public bool isDone { get { return m_job != null && m_job.done; } }
 
-        public bool isNetworkError { get { return isDone && m_job.networkError; } }
-
         public string error { get { return isDone ? m_job.error : null; } }
 
         public long responseCode { get { return isDone ? m_job.status : 0; } }

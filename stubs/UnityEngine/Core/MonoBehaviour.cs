@@ -37,6 +37,8 @@ namespace UnityEngine
         // Only stops coroutines started by name, as in Unity.
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName ?? ""); }
 
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, name = methodName, due = Time.time + time, rate = repeatRate });

@@ -40,6 +40,10 @@ namespace FenroLix.Common.Global
         /// <summary>
         /// 游戏资源目录
         /// </summary>
+#if UNITY_ANDROID && !UNITY_EDITOR
         public static readonly string AppStreamingAssetsWWW = AppStreamingAssets;
+#else
+        public static readonly string AppStreamingAssetsWWW = "file://" + AppStreamingAssets;
+#endif
     }
 }

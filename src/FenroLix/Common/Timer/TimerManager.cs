@@ -78,17 +78,18 @@ namespace FenroLix.Common.Timer
         {
             lock (m_lock)
             {
-                foreach (var timer in m_Timers)
+                // A callback may create timers or call Clear, so a copy is walked; a timer that
+                // Clear dropped does not run.
+                foreach (var timer in new List<KeyValuePair<string, TimerItem>>(m_Timers))
                 {
-                    if (timer.Value.IsCanExecute())
+                    if (m_Timers.ContainsKey(timer.Key) && timer.Value.IsCanExecute())
                     {
                         timer.Value.Execute();
                     }
                 }
             }
 
-            // Entries are removed only after enumeration ends, since changing a Dictionary while
-            // enumerating it throws.
+            // Entries are removed only after the timers have run.
             for (int i = 0; i < m_RemoveTimers.Count; i++)
             {
                 if (m_Timers.ContainsKey(m_RemoveTimers[i].GetKey()))
@@ -96,7 +97,10 @@ namespace FenroLix.Common.Timer
             }
 
             if (m_RemoveTimers.Count > 0)
+            {
                 ListPool<TimerItem>.Release(m_RemoveTimers);
+                m_RemoveTimers = ListPool<TimerItem>.Get();
+            }
         }
 
         public void Clear()
@@ -105,7 +109,10 @@ namespace FenroLix.Common.Timer
             m_Timers.Clear();
 
             if (m_RemoveTimers.Count > 0)
+            {
                 ListPool<TimerItem>.Release(m_RemoveTimers);
+                m_RemoveTimers = ListPool<TimerItem>.Get();
+            }
         }
 
         public Dictionary<string, TimerItem> GetAllTimers()

@@ -228,9 +228,9 @@ namespace FenroLix.Msic.Editor
                     table[key] = vBool;
                     break;
                 case "number":
-                    float vFloat;
-                    float.TryParse(value, out vFloat);
-                    table[key] = vFloat;
+                    double vNumber;
+                    double.TryParse(value, out vNumber);
+                    table[key] = vNumber;
                     break;
             }
         }

@@ -25,10 +25,11 @@ public class ImageAdjuster : MonoBehaviour
     {
         if (CheckRectTransform())
         {
-            // Anchors are stored in parent pixels and divided by the parent's width and height to
-            // get normalized anchor values. A parent of zero size gives infinities.
-            tmpVect2.x = anchors.x / parentRect.rect.width;
-            tmpVect2.y = anchors.y / parentRect.rect.height;
+            // Anchors are stored as a centre point in parent pixels; as in the anchors setter, half
+            // the size is subtracted and the result scaled and divided by the parent's width and
+            // height to get the normalized minimum corner. A parent of zero size gives infinities.
+            tmpVect2.x = (anchors.x - width / image.pixelsPerUnit * 0.5f) * baseScale.x / parentRect.rect.width;
+            tmpVect2.y = (anchors.y - height / image.pixelsPerUnit * 0.5f) * baseScale.y / parentRect.rect.height;
             thisRect.anchorMin = tmpVect2;
 
             // The normalized size is width times baseScale over the parent width, divided by

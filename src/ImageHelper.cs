@@ -56,8 +56,10 @@ public class ImageHelper : Image
             return false;
         }
 
-        sp = eventCamera.ScreenToWorldPoint(sp);
-        sp = this.transform.InverseTransformPoint(sp);
+        // The screen point is taken at the image's depth, so a perspective camera maps it onto
+        // the image plane rather than onto the camera position.
+        Vector3 world = eventCamera.ScreenToWorldPoint(new Vector3(sp.x, sp.y, eventCamera.WorldToScreenPoint(transform.position).z));
+        sp = this.transform.InverseTransformPoint(world);
 
         for (int i = 0; i < triCount; ++i)
         {
@@ -155,5 +157,6 @@ public class ImageHelper : Image
             destroyCall.Call();
             destroyCall = null;
         }
+        base.OnDestroy();
     }
 }

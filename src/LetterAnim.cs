@@ -15,6 +15,7 @@ public class LetterAnim : MonoBehaviour {
     public GameObject[] initHideObj;
 
     private int curAnimStateIndex = -1;
+    private bool shownByReset = false;
 
     /// <summary>
     /// 动画播放的状态结构
@@ -152,15 +153,20 @@ public class LetterAnim : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Stays hidden until Reset shows it and starts step 0.
+	/// Stays hidden until Reset shows it and starts step 0; a panel that starts inactive wakes in
+	/// Reset's activation and stays shown.
 	/// </summary>
 	private void Awake()
 	{
-		this.gameObject.SetActive(false);
+		if (!shownByReset)
+		{
+			this.gameObject.SetActive(false);
+		}
 	}
 
     public void Reset()
     {
+        shownByReset = true;
         gameObject.SetActive(true);
 
         for (int i = 0; i < this.animStates.Length; i++)

@@ -25,7 +25,7 @@ public class AnimationTests : GameTest
         return s;
     }
 
-    /// <summary>LetterAnim waits, plays each step for its keep time, goes on to the next, and at the end calls Lua and hides itself.</summary>
+    /// <summary>LetterAnim waits, plays each step for its keep time, goes on to the next, and at the end calls Lua and hides itself, also when it starts inactive.</summary>
     [Fact]
     public void LetterAnimRunsStepsOverFramesThenCallsEnd()
     {
@@ -65,6 +65,18 @@ public class AnimationTests : GameTest
         Assert.False(anim["write"].enabled);
         letter.Play();
         Assert.True(anim["write"].enabled);
+
+        GameObject off = new GameObject("lettersOff");
+        off.SetActive(false);
+        LetterAnim late = off.AddComponent<LetterAnim>();
+        Array one = Array.CreateInstance(t, 1);
+        one.SetValue(Step(0f, 0.5f, null, null, null), 0);
+        typeof(LetterAnim).GetField("animStates", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(late, one);
+        late.SetEndCall(Lua.GetFunction("t5_lettersDone"));
+        late.Reset();
+        Assert.True(off.activeSelf);
+        Frames(20);
+        Assert.Equal(2, LuaInt("t5_letters"));
     }
 
     /// <summary>AnimatorHepler's animation-event hooks reach the Lua functions set on it, and only HideTipsCallback(1) hides tips.</summary>

@@ -16,7 +16,7 @@ public class GridScrollTests : GameTest
         Frames(90);
     }
 
-    /// <summary>14 items in 2x3 pages make 3 laid-out pages; a drag past a fifth of a page turns it, a shorter one settles back.</summary>
+    /// <summary>14 items in 2x3 pages make 3 laid-out pages; a drag past a fifth of a page turns it by one, a shorter one settles back.</summary>
     [Fact]
     public void ItemsPageAndDragsTurnOrSettle()
     {
@@ -56,5 +56,10 @@ public class GridScrollTests : GameTest
         Drag(grid, 300);
         Assert.Equal(0, grid.curPageIndex);
         Assert.Equal("121", Lua["pages"]);
+        Drag(grid, -504);
+        Assert.Equal(1, grid.curPageIndex);
+        Drag(grid, -216);
+        Drag(grid, 504);
+        Assert.Equal(1, grid.curPageIndex);
     }
 }

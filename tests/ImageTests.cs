@@ -35,6 +35,11 @@ public class ImageTests : GameTest
         Assert.True(GeneralUtil.CheckUIOp(center + new Vector2(-90, 40)));
         Assert.False(GeneralUtil.CheckUIOp(center + new Vector2(150, 0)));
         Assert.False(img.Raycast(center + new Vector2(50, -10), null));
+        cam.orthographic = false;
+        Frames(1);
+        Assert.True(img.IsRaycastLocationValid(center + new Vector2(50, -10), cam));
+        cam.orthographic = true;
+        Frames(1);
 
         img.SetCoverEvent((int)ImageHelper.CoverEvent.disable);
         img.SetDisableCall(Lua.GetFunction("t5_offCall"));
@@ -101,11 +106,13 @@ public class ImageTests : GameTest
         adj.anchors = new Vector2(200, 100);
         Assert.Equal(new Vector2(0.75f, 0.375f), rt.anchorMin);
         Assert.Equal(new Vector2(1.25f, 0.625f), rt.anchorMax);
+        adj.SetNativeSize();
+        Assert.Equal(new Vector2(0.75f, 0.375f), rt.anchorMin);
 
         adj.baseScale = Vector2.one;
         adj.SetNativeSize();
-        Assert.Equal(new Vector2(0.5f, 0.5f), rt.anchorMin);
-        Assert.Equal(new Vector2(0.75f, 0.75f), rt.anchorMax);
+        Assert.Equal(new Vector2(0.375f, 0.375f), rt.anchorMin);
+        Assert.Equal(new Vector2(0.625f, 0.625f), rt.anchorMax);
         img.sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f), 200f);
         adj.anchors = new Vector2(200, 100);
         Assert.Equal(new Vector2(50, 25), rt.rect.size);

@@ -66,10 +66,11 @@ namespace FenroLix.UI.Extension
                     for (int i = 0; i < value.Length; ++i)
                     {
                         tempLength += GetCharacterLengthLimit(value[i].ToString());
-                        // Characters past the limit are dropped, though a later 1-cost character
-                        // can still fit. For example, with limit 3 and "aXb" where X costs 2, all
-                        // three fit.
-                        if (tempLength <= characterLengthLimit)
+                        // Characters past the limit are dropped, and so is every later one, as
+                        // dropped costs still count. For example, with limit 3 and "aXb" where X
+                        // costs 2, "aX" is kept. A high surrogate is kept only if its low half
+                        // fits too, so no half of a pair is left.
+                        if (tempLength + (char.IsSurrogatePair(value, i) ? GetCharacterLengthLimit(value[i + 1].ToString()) : 0) <= characterLengthLimit)
                         {
                             str.Append(value[i]);
                         }

@@ -134,8 +134,7 @@ namespace FenroLix.UI.Extension
 
         void OnValueScale(float value)
         {
-            // The Vector2 converts with z = 0, so the z scale is set to 0 as well.
-            rt.localScale = Vector2.one * value;
+            rt.localScale = Vector3.one * value;
         }
 
         LuaFunction moveEndCall;

@@ -155,15 +155,16 @@ namespace FenroLix.UI.GridScroll
                 float threshold = 0.2f;
 
                 float offsetLerpFromBeginDrag = curLerp - beginDraglerp;
-                // A drag of more than a fifth of a page turns the page; shorter drags settle back
-                // on the nearest page.
+                // A drag of more than a fifth of a page turns to the next page the view is moving
+                // toward, which the drag may already have made the current one; shorter drags
+                // settle back on the nearest page.
                 if (offsetLerpFromBeginDrag / targetLerp_One > threshold)
                 {
-                    GoNextPage();
+                    GoToPage(Mathf.FloorToInt(curLerp / targetLerp_One) + 1);
                 }
                 else if (offsetLerpFromBeginDrag / targetLerp_One < -threshold)
                 {
-                    GoPrePage();
+                    GoToPage(Mathf.FloorToInt(curLerp / targetLerp_One));
                 }
             }
 

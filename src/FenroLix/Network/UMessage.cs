@@ -71,8 +71,7 @@ namespace FenroLix.Network
         public ushort ReadUInt16(int offset)
         {
             // Little-endian: bytes 0x34 0x12 read as 0x1234.
-            ushort number = (ushort)(Buffer[offset] + (Buffer[offset + 1] << 8));
-            return number;
+            return (ushort)(Buffer[offset] + (Buffer[offset + 1] << 8));
         }
 
         /// <summary>
@@ -80,8 +79,7 @@ namespace FenroLix.Network
         /// </summary>
         public uint ReadUInt32(int offset)
         {
-            uint number = (uint)(Buffer[offset] + (Buffer[offset + 1] << 8) + (Buffer[offset + 2] << 16) + (Buffer[offset + 3] << 24));// 24 + 16 + 8 + 0
-            return number;
+            return (uint)(Buffer[offset] + (Buffer[offset + 1] << 8) + (Buffer[offset + 2] << 16) + (Buffer[offset + 3] << 24));// 24 + 16 + 8 + 0
         }
 
         public void ReadHead()

@@ -179,8 +179,8 @@ namespace FenroLix.Msic.Editor
             IEnumerator<DictionaryEntry> en = luaDict.GetEnumerator();
             while (en.MoveNext())
             {
-                LuaTable de = en.Current.Value as LuaTable;
-                if (de == null)
+                LuaTable subTable = en.Current.Value as LuaTable;
+                if (subTable == null)
                 {
                     try
                     {
@@ -203,7 +203,7 @@ namespace FenroLix.Msic.Editor
                     }
                     ReceivedMsgInfo curReceiveInfo = new ReceivedMsgInfo();
                     msgInfo.msgInfos.Add(en.Current.Key.ToString(), curReceiveInfo);
-                    LoopTables(de, curReceiveInfo);
+                    LoopTables(subTable, curReceiveInfo);
                 }
             }
             // Releases the enumerator and the dictionary view after the walk.

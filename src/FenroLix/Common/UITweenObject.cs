@@ -101,7 +101,7 @@ namespace FenroLix.Common
                 SetGoRectPos(rt, fromPos);
 
                 iTween.StopByName(gameObject, "MoveRectTo");
-                iTween.ValueTo(gameObject, iTween.Hash("name", "MoveRectTo", "from", 0, "to", 1, "time", time, "delay", delay, "onupdate", "OnMoveRectToUpdate", "oncomplete", "OnMoveRectEndCall", "easetype", (iTween.EaseType)Enum.Parse(typeof(iTween.EaseType), easeType)));
+                iTween.ValueTo(gameObject, iTween.Hash("name", "MoveRectTo", "from", 0, "to", 1, "time", time, "delay", delay, "onupdate", "OnMoveRectToUpdate", "oncomplete", "OnMoveRectEndCall", "easetype", Enum.Parse(typeof(iTween.EaseType), easeType)));
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using Together;
 using UnityEngine;
 using FenroLix.Common;
@@ -32,15 +31,15 @@ namespace FenroLix.Common.Ads
 
 		private void OnAdsCallbackInitialize()
 		{
-			TGSDK.PreloadAdSuccessCallback = new Action<string>(this.OnPreloadAdSuccess);
-			TGSDK.PreloadAdFailedCallback = new Action<string>(this.OnPreloadAdFailed);
-			TGSDK.AwardVideoLoadedCallback = new Action<string>(this.OnAwardVideoLoadedCallback);
-			TGSDK.InterstitialVideoLoadedCallback = new Action<string>(this.OnInterstitialVideoLoadedCallback);
-			TGSDK.InterstitialLoadedCallback = new Action<string>(this.OnInterstitialLoadedCallback);
-			TGSDK.AdShowSuccessCallback = new Action<string, string>(this.OnAdShowSuccess);
-			TGSDK.AdShowFailedCallback = new Action<string, string, string>(this.OnAdShowFailed);
-			TGSDK.AdCloseCallback = new Action<string, string, bool>(this.OnAdClose);
-			TGSDK.AdClickCallback = new Action<string, string>(this.OnAdClick);
+			TGSDK.PreloadAdSuccessCallback = this.OnPreloadAdSuccess;
+			TGSDK.PreloadAdFailedCallback = this.OnPreloadAdFailed;
+			TGSDK.AwardVideoLoadedCallback = this.OnAwardVideoLoadedCallback;
+			TGSDK.InterstitialVideoLoadedCallback = this.OnInterstitialVideoLoadedCallback;
+			TGSDK.InterstitialLoadedCallback = this.OnInterstitialLoadedCallback;
+			TGSDK.AdShowSuccessCallback = this.OnAdShowSuccess;
+			TGSDK.AdShowFailedCallback = this.OnAdShowFailed;
+			TGSDK.AdCloseCallback = this.OnAdClose;
+			TGSDK.AdClickCallback = this.OnAdClick;
 		}
 
 		public void OnAdShowSuccess(string scene, string msg)

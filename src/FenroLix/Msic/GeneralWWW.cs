@@ -376,20 +376,20 @@ namespace FenroLix.Msic
         /// </summary>
         /// <param name="tex"></param>
         /// <param name="scale"></param>
-        /// <param name="phumSavePath"></param>
+        /// <param name="thumSavePath"></param>
         /// <param name="isPng"></param>
         [NoToLua]
-        private static Texture2D GetAndSaveThumbnail(Texture2D tex, float scale, string phumSavePath, bool isPng)
+        private static Texture2D GetAndSaveThumbnail(Texture2D tex, float scale, string thumSavePath, bool isPng)
         {
             Texture2D readTexture = GeneralUtil.ScaleTexture(tex, scale);
 
             //注意图片细节会丢失, 压缩过大后导致图片有部分细节丢失, 背景黑色.png
             byte[] buffers = isPng ? readTexture.EncodeToPNG() : readTexture.EncodeToJPG();
-            string directory = System.IO.Path.GetDirectoryName(phumSavePath);
+            string directory = System.IO.Path.GetDirectoryName(thumSavePath);
             if (!Directory.Exists(directory))
                 Directory.CreateDirectory(directory);
 
-            File.WriteAllBytes(phumSavePath, buffers);
+            File.WriteAllBytes(thumSavePath, buffers);
 
             return readTexture;
         }

@@ -1,6 +1,7 @@
 using FenroLix.Common;
 using FenroLix.Common.Mono;
 using FenroLix.Common.Singleton;
+using FenroLix.Const;
 using UnityEngine;
 using LuaInterface;
 namespace FenroLix.UI.Extension
@@ -15,7 +16,7 @@ namespace FenroLix.UI.Extension
         private RectTransform parentRect;
         private RectTransform rt;
 
-        private Vector2 tempVect1 = new Vector2();
+        private Vector2 movePos = new Vector2();
 
         private Vector2 moveFromPos;
         private Vector2 moveToPos;
@@ -68,9 +69,9 @@ namespace FenroLix.UI.Extension
             // This equals time * (to - scale) / (to - from), so the duration shrinks with the
             // distance left. From 1 to 2 over 1s with the current scale at 1.5 gives 0.5s. The
             // result is never below 0.1s.
-            float delta = Mathf.Max((from - scale) / (to - from) * time + time, 0.1f);
+            float duration = Mathf.Max((from - scale) / (to - from) * time + time, 0.1f);
 
-            iTween.ValueTo(gameObject, iTween.Hash("name", "ITweenScaleTo", "from", scale, "to", to, "time", delta,
+            iTween.ValueTo(gameObject, iTween.Hash("name", "ITweenScaleTo", "from", scale, "to", to, "time", duration,
             "onupdate", "OnValueScale",
                 "onupdatetarget", gameObject,
             "oncomplete", "OnDoScaleLuaEndCall",
@@ -117,16 +118,16 @@ namespace FenroLix.UI.Extension
             float width = Screen.width;
             float height = Screen.height;
             //实际就是是否超出16：9的屏幕分辨率。
-            float rate = 1152 / 2048f;
+            float rate = ConstScreen.ReferenceWidth / ConstScreen.ReferenceHeight;
             float widthHeightRate = width / height;
             float scale = 1;
             if (widthHeightRate > rate)
             {
-                scale = (float)height / 2048;
+                scale = height / ConstScreen.ReferenceHeight;
             }
             else
             {
-                scale = (float)width / 1152;
+                scale = width / ConstScreen.ReferenceWidth;
             }
 
             return scale;
@@ -196,11 +197,11 @@ namespace FenroLix.UI.Extension
             Vector2 worldInUIPos = TSingletonMono<uGUI_Init>.Instance.uiCamera.transform.InverseTransformPoint(worldPos);
 
             //世界坐标转换到UICamera坐标是在（0,0）（width,height）的坐标系下转换的
-            float x = (float)worldInUIPos.x / ui_cam_width * width / realScale;
+            float x = worldInUIPos.x / ui_cam_width * width / realScale;
             // With orthographic size 5 the camera height is 10. On a 1080-pixel-tall screen, a
             // point 2.5 above the camera centre gives y = 2.5 / 10 * 1080 / realScale = 270 /
             // realScale.
-            float y = (float)worldInUIPos.y / ui_cam_height * height / realScale;
+            float y = worldInUIPos.y / ui_cam_height * height / realScale;
 
             return new Vector2(x, y);
         }
@@ -217,11 +218,11 @@ namespace FenroLix.UI.Extension
       
         void OnValueMove(float value)
         {
-            tempVect1 = Vector2.Lerp(moveFromPos, moveToPos, value);
+            movePos = Vector2.Lerp(moveFromPos, moveToPos, value);
             // The left and bottom insets keep the size from initSize. The anchors are then moved
             // to the centre.
-            GetRT().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, tempVect1.x, initSize.x);
-            GetRT().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, tempVect1.y, initSize.y);
+            GetRT().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, movePos.x, initSize.x);
+            GetRT().SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, movePos.y, initSize.y);
             GetRT().anchorMin = Vector2.one * 0.5f;
             GetRT().anchorMax = Vector2.one * 0.5f;
         }

@@ -54,7 +54,7 @@ namespace FenroLix.UI.Extension
             {
                 // Each character costs 1, or 2 when it encodes to more than one byte in the
                 // default encoding.
-                totalLength += GetCharacterLengthLimit(value[i].ToString());
+                totalLength += GetCharacterLength(value[i].ToString());
             }
 
             if (characterLengthLimit > 0 && totalLength > characterLengthLimit)
@@ -65,12 +65,12 @@ namespace FenroLix.UI.Extension
                     int tempLength = 0;
                     for (int i = 0; i < value.Length; ++i)
                     {
-                        tempLength += GetCharacterLengthLimit(value[i].ToString());
+                        tempLength += GetCharacterLength(value[i].ToString());
                         // Characters past the limit are dropped, and so is every later one, as
                         // dropped costs still count. For example, with limit 3 and "aXb" where X
                         // costs 2, "aX" is kept. A high surrogate is kept only if its low half
                         // fits too, so no half of a pair is left.
-                        if (tempLength + (char.IsSurrogatePair(value, i) ? GetCharacterLengthLimit(value[i + 1].ToString()) : 0) <= characterLengthLimit)
+                        if (tempLength + (char.IsSurrogatePair(value, i) ? GetCharacterLength(value[i + 1].ToString()) : 0) <= characterLengthLimit)
                         {
                             str.Append(value[i]);
                         }
@@ -96,13 +96,13 @@ namespace FenroLix.UI.Extension
         /// <summary>
         // 返回单个字符的长度
         /// </summary>
-        int GetCharacterLengthLimit(string str)
+        int GetCharacterLength(string str)
         {
-            int ascllByte = System.Text.Encoding.Default.GetByteCount(str);
-            if (ascllByte > 1)
+            int byteCount = System.Text.Encoding.Default.GetByteCount(str);
+            if (byteCount > 1)
                 return 2;
             else
-                return ascllByte;
+                return byteCount;
         }
 
         #region 限制字节

@@ -150,7 +150,7 @@ namespace FenroLix.UI.GridScroll
             if (targetPageIndex == curPageIndex)
             {
                 // A full page as a fraction of the track, e.g. 4 pages give 1/3.
-                float targetLerp_One = pageSize / moveMaxSize;
+                float onePageLerp = pageSize / moveMaxSize;
 
                 float threshold = 0.2f;
 
@@ -158,13 +158,13 @@ namespace FenroLix.UI.GridScroll
                 // A drag of more than a fifth of a page turns to the next page the view is moving
                 // toward, which the drag may already have made the current one; shorter drags
                 // settle back on the nearest page.
-                if (offsetLerpFromBeginDrag / targetLerp_One > threshold)
+                if (offsetLerpFromBeginDrag / onePageLerp > threshold)
                 {
-                    GoToPage(Mathf.FloorToInt(curLerp / targetLerp_One) + 1);
+                    GoToPage(Mathf.FloorToInt(curLerp / onePageLerp) + 1);
                 }
-                else if (offsetLerpFromBeginDrag / targetLerp_One < -threshold)
+                else if (offsetLerpFromBeginDrag / onePageLerp < -threshold)
                 {
-                    GoToPage(Mathf.FloorToInt(curLerp / targetLerp_One));
+                    GoToPage(Mathf.FloorToInt(curLerp / onePageLerp));
                 }
             }
 
@@ -215,9 +215,9 @@ namespace FenroLix.UI.GridScroll
         /// 将GridItem对象回收到对象池，以便重复利用	
         /// 注意：不要直接Destroy掉GridItem对象
         /// </summary>
-        public void RecycleItemToPool(GameObject itemTemplate)
+        public void RecycleItemToPool(GameObject gridObj)
         {
-            if (itemTemplate)
+            if (gridObj)
             {
                 if (!itemPoolRoot)
                 {
@@ -226,9 +226,9 @@ namespace FenroLix.UI.GridScroll
                     itemPoolRoot.localScale = Vector3.one;
                 }
                 // Pooled items stay deactivated under a shared root until they are taken again.
-                itemTemplate.SetActive(false);
-                itemTemplate.transform.SetParent(itemPoolRoot, false);
-                gridObjPool.Add(itemTemplate);
+                gridObj.SetActive(false);
+                gridObj.transform.SetParent(itemPoolRoot, false);
+                gridObjPool.Add(gridObj);
             }
         }
 
@@ -372,7 +372,7 @@ namespace FenroLix.UI.GridScroll
             {
                 // Integer page for an item, e.g. 2 rows by 3 columns puts item 7 on page 1; a zero
                 // page size puts all items on page 0.
-                pageIndex = Mathf.FloorToInt((float)itemIndex / (float)onePageItemCount);
+                pageIndex = Mathf.FloorToInt((float)itemIndex / onePageItemCount);
             }
             return pageIndex;
         }

@@ -20,7 +20,7 @@ namespace FenroLix.Resource
     {
         public delegate void LoadSceneCallBack(AsyncOperation asyncOp);
 
-        private Texture2D headText;
+        private Texture2D headTexture;
         private Dictionary<string, Dictionary<string, Sprite>> spriteCache = new Dictionary<string, Dictionary<string, Sprite>>();
         private Dictionary<string, LoadedUnityObject> objCache = new Dictionary<string, LoadedUnityObject>();
 
@@ -80,9 +80,9 @@ namespace FenroLix.Resource
             string ext		   = Path.GetExtension(audioPath);
             // The extension is cut from the end. For "ui/click.wav" the extension is ".wav", the
             // index is 8 and the path becomes "ui/click".
-            int    nExtraIndex = audioPath.Length - ext.Length;
+            int    extIndex = audioPath.Length - ext.Length;
 
-            string pathTemp = audioPath.Substring(0, nExtraIndex);
+            string pathTemp = audioPath.Substring(0, extIndex);
 
             ret = LoadAsset(pathTemp, ext) as AudioClip;
 
@@ -133,15 +133,15 @@ namespace FenroLix.Resource
 
                 pathStr.Append("lua");
 
-                int hasSplit = fileName.LastIndexOf("/");
+                int splitIndex = fileName.LastIndexOf("/");
 
                 // A file name with no slash, or with a slash only at index 0, keeps the bare "lua"
                 // bundle name.
-                if (hasSplit > 0) {
+                if (splitIndex > 0) {
                     pathStr.Append("_");
-                    pathStr.Append(fileName.Substring(0, hasSplit).ToLower()).Replace("/", "_");
+                    pathStr.Append(fileName.Substring(0, splitIndex).ToLower()).Replace("/", "_");
 
-                    fileName = fileName.Substring(hasSplit + 1);
+                    fileName = fileName.Substring(splitIndex + 1);
                 }
 
                 if (!fileName.EndsWith(".lua")) {
@@ -307,9 +307,9 @@ namespace FenroLix.Resource
         /// </summary>
         public Texture2D LoadHeadPortraitTexture(string assetPath, long userId, int width, int height, bool useCach)
         {
-            if (useCach && headText)
+            if (useCach && headTexture)
             {
-                return headText;
+                return headTexture;
             }
 
             Texture2D ret = null;
@@ -339,12 +339,12 @@ namespace FenroLix.Resource
             }
             
             // Whatever comes back is cached, including null when both sources fail.
-            headText = ret;
+            headTexture = ret;
 
             return ret;
         }
 
-        private string GetStreamPath()
+        private string GetHotpatchPath()
         {
             // 获得沙盒热更新的根路径
             string path = Globals.SandboxHotpatch;
@@ -360,7 +360,7 @@ namespace FenroLix.Resource
             {
                 // Reads from the sandbox hot-update root. Any failure is logged and the caller
                 // gets null.
-                ret = File.ReadAllBytes(GetStreamPath() + "/" + fileName);
+                ret = File.ReadAllBytes(GetHotpatchPath() + "/" + fileName);
             }
             catch (System.Exception ex)
             {

@@ -61,9 +61,7 @@ namespace FenroLix.Resource
 
             // Each call instantiates a fresh copy, and the cached prefab itself is never handed
             // out.
-            GameObject go = UnityEngine.Object.Instantiate(obj) as GameObject;
-            
-            return go;
+            return UnityEngine.Object.Instantiate(obj) as GameObject;
         }
 
         public AudioClip LoadAudioClip(string audioPath)
@@ -347,9 +345,7 @@ namespace FenroLix.Resource
         private string GetHotpatchPath()
         {
             // 获得沙盒热更新的根路径
-            string path = Globals.SandboxHotpatch;
-
-            return path;
+            return Globals.SandboxHotpatch;
         }
 
         [LuaInterface.LuaByteBufferAttribute()]
@@ -372,9 +368,8 @@ namespace FenroLix.Resource
 
         public LuaInterface.LuaByteBuffer ReadPbBufferFile(string fileName)
         {
-            var blob = ReadFileAllBytes("" + fileName);
-            LuaInterface.LuaByteBuffer buffer = new LuaInterface.LuaByteBuffer(blob);
-            return buffer;
+            var blob = ReadFileAllBytes(fileName);
+            return new LuaInterface.LuaByteBuffer(blob);
         }
 
         [NoToLua]
@@ -450,9 +445,7 @@ namespace FenroLix.Resource
         {
             assetPath = "assets/assetbundleres/" + assetPath;
 
-            string assetName = assetPath + extension;
-
-            return assetName;
+            return assetPath + extension;
         }
 
         public GameObject GetGameObjectFromPool(string poolName)

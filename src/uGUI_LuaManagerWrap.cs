@@ -139,10 +139,10 @@ public class uGUI_LuaManagerWrap
 		{
 			// lua_gettop gives the argument count, the manager included, and that count picks the
 			// overload.
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Overloads are tried in order: a GameObject parent matches first, and this branch
 			// passes no recursive flag, so the manager's own default applies to it.
-			if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject parent = (GameObject)ToLua.ToObject(L, 2);
@@ -151,23 +151,23 @@ public class uGUI_LuaManagerWrap
 				ToLua.Push(L, transform);
 				result = 1;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Transform, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Transform, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform parent2 = (Transform)ToLua.ToObject(L, 2);
-				string name2 = ToLua.ToString(L, 3);
-				Transform transform2 = uGUI_LuaManager2.FindChild(parent2, name2, false);
-				ToLua.Push(L, transform2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform parent = (Transform)ToLua.ToObject(L, 2);
+				string name = ToLua.ToString(L, 3);
+				Transform transform = uGUI_LuaManager.FindChild(parent, name, false);
+				ToLua.Push(L, transform);
 				result = 1;
 			}
-			else if (num == 4)
+			else if (count == 4)
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform parent3 = (Transform)ToLua.CheckObject<Transform>(L, 2);
-				string name3 = ToLua.CheckString(L, 3);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform parent = (Transform)ToLua.CheckObject<Transform>(L, 2);
+				string name = ToLua.CheckString(L, 3);
 				bool recursive = LuaDLL.luaL_checkboolean(L, 4);
-				Transform transform3 = uGUI_LuaManager3.FindChild(parent3, name3, recursive);
-				ToLua.Push(L, transform3);
+				Transform transform = uGUI_LuaManager.FindChild(parent, name, recursive);
+				ToLua.Push(L, transform);
 				result = 1;
 			}
 			else
@@ -233,10 +233,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// The three-argument form passes no child name, so the click is bound to the given
 			// object itself.
-			if (num == 3)
+			if (count == 3)
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject btn = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
@@ -244,32 +244,32 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, func);
 				result = 0;
 			}
-			else if (num == 4 && TypeChecker.CheckTypes<Transform, string, LuaFunction>(L, 2))
+			else if (count == 4 && TypeChecker.CheckTypes<Transform, string, LuaFunction>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform btn2 = (Transform)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform btn = (Transform)ToLua.ToObject(L, 2);
 				string name = ToLua.ToString(L, 3);
-				LuaFunction func2 = ToLua.ToLuaFunction(L, 4);
-				uGUI_LuaManager2.LuaToCSharpUIButtonClick(btn2, name, func2);
+				LuaFunction func = ToLua.ToLuaFunction(L, 4);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func);
 				result = 0;
 			}
-			else if (num == 4 && TypeChecker.CheckTypes<GameObject, string, LuaFunction>(L, 2))
+			else if (count == 4 && TypeChecker.CheckTypes<GameObject, string, LuaFunction>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				GameObject btn3 = (GameObject)ToLua.ToObject(L, 2);
-				string name2 = ToLua.ToString(L, 3);
-				LuaFunction func3 = ToLua.ToLuaFunction(L, 4);
-				uGUI_LuaManager3.LuaToCSharpUIButtonClick(btn3, name2, func3);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				GameObject btn = (GameObject)ToLua.ToObject(L, 2);
+				string name = ToLua.ToString(L, 3);
+				LuaFunction func = ToLua.ToLuaFunction(L, 4);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func);
 				result = 0;
 			}
-			else if (num == 5)
+			else if (count == 5)
 			{
-				uGUI_LuaManager uGUI_LuaManager4 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform btn4 = (Transform)ToLua.CheckObject<Transform>(L, 2);
-				string name3 = ToLua.CheckString(L, 3);
-				LuaFunction func4 = ToLua.CheckLuaFunction(L, 4);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform btn = (Transform)ToLua.CheckObject<Transform>(L, 2);
+				string name = ToLua.CheckString(L, 3);
+				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
 				bool closeSound = LuaDLL.luaL_checkboolean(L, 5);
-				uGUI_LuaManager4.LuaToCSharpUIButtonClick(btn4, name3, func4, closeSound);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func, closeSound);
 				result = 0;
 			}
 			else
@@ -785,12 +785,12 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Overload order matters for SetSprite. Each branch is chosen by argument count 3 plus
 			// the runtime type of the second and third arguments. An Image with a string loads the
 			// sprite by resource name. An Image with a Sprite or a Texture2D assigns the sprite
 			// directly. A GameObject with a string resolves the target through the GameObject.
-			if (num == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				Image img = (Image)ToLua.ToObject(L, 2);
@@ -798,28 +798,28 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetSprite(img, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Image, Sprite>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Image, Sprite>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Image img2 = (Image)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Image img = (Image)ToLua.ToObject(L, 2);
 				Sprite spr = (Sprite)ToLua.ToObject(L, 3);
-				uGUI_LuaManager2.SetSprite(img2, spr);
+				uGUI_LuaManager.SetSprite(img, spr);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager3.SetSprite(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetSprite(gameObject, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Image, Texture2D>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Image, Texture2D>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager4 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Image img3 = (Image)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Image img = (Image)ToLua.ToObject(L, 2);
 				Texture2D texture = (Texture2D)ToLua.ToObject(L, 3);
-				uGUI_LuaManager4.SetSprite(img3, texture);
+				uGUI_LuaManager.SetSprite(img, texture);
 				result = 0;
 			}
 			else
@@ -900,10 +900,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Same dispatch rule as SetSprite. An Image argument is tested before a GameObject
 			// argument, and anything else raises an "invalid arguments" Lua error.
-			if (num == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				Image obj = (Image)ToLua.ToObject(L, 2);
@@ -911,12 +911,12 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetMaterial(obj, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager2.SetMaterial(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetMaterial(gameObject, resName);
 				result = 0;
 			}
 			else
@@ -980,10 +980,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// A SpriteRenderer argument is tested before a GameObject argument. Passing an Image
 			// here matches neither branch and raises a Lua error.
-			if (num == 3 && TypeChecker.CheckTypes<SpriteRenderer, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<SpriteRenderer, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				SpriteRenderer img = (SpriteRenderer)ToLua.ToObject(L, 2);
@@ -991,12 +991,12 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetSpriteRenderer(img, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager2.SetSpriteRenderer(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetSpriteRenderer(gameObject, resName);
 				result = 0;
 			}
 			else
@@ -1282,10 +1282,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// With four arguments the priority defaults to -1. With five, the priority is
 			// truncated toward zero by the int cast, so 2.9 becomes 2 and -1.5 becomes -1.
-			if (num == 4)
+			if (count == 4)
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				string name = ToLua.CheckString(L, 2);
@@ -1297,17 +1297,17 @@ public class uGUI_LuaManagerWrap
 				LuaDLL.lua_pushboolean(L, b);
 				result = 1;
 			}
-			else if (num == 5)
+			else if (count == 5)
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				string name2 = ToLua.CheckString(L, 2);
-				float interval2 = (float)LuaDLL.luaL_checknumber(L, 3);
-				LuaFunction func2 = ToLua.CheckLuaFunction(L, 4);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				string name = ToLua.CheckString(L, 2);
+				float interval = (float)LuaDLL.luaL_checknumber(L, 3);
+				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
 				// Lua numbers are doubles, and the cast drops the fraction. Values outside the int
 				// range do not give a defined priority.
 				int priority = (int)LuaDLL.luaL_checknumber(L, 5);
-				bool b2 = uGUI_LuaManager2.AddRepeatFunction(name2, interval2, func2, priority);
-				LuaDLL.lua_pushboolean(L, b2);
+				bool b = uGUI_LuaManager.AddRepeatFunction(name, interval, func, priority);
+				LuaDLL.lua_pushboolean(L, b);
 				result = 1;
 			}
 			else

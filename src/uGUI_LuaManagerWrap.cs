@@ -95,9 +95,9 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			string name = ToLua.CheckString(L, 3);
-			string path = ToLua.CheckString(L, 4);
-			GameObject o = uGUI_LuaManager.CreateWindow(parent, name, path);
+			string windowName = ToLua.CheckString(L, 3);
+			string id = ToLua.CheckString(L, 4);
+			GameObject o = uGUI_LuaManager.CreateWindow(parent, windowName, id);
 			// PushSealed pushes GameObject as a sealed type. A null result reaches Lua as nil.
 			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
@@ -141,7 +141,7 @@ public class uGUI_LuaManagerWrap
 			// overload.
 			int count = LuaDLL.lua_gettop(L);
 			// Overloads are tried in order: a GameObject parent matches first, and this branch
-			// passes no recursive flag, so the manager's own default applies to it.
+			// passes no includeInactive flag, so the manager's own default applies to it.
 			if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
@@ -165,8 +165,8 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				Transform parent = (Transform)ToLua.CheckObject<Transform>(L, 2);
 				string name = ToLua.CheckString(L, 3);
-				bool recursive = LuaDLL.luaL_checkboolean(L, 4);
-				Transform transform = uGUI_LuaManager.FindChild(parent, name, recursive);
+				bool includeInactive = LuaDLL.luaL_checkboolean(L, 4);
+				Transform transform = uGUI_LuaManager.FindChild(parent, name, includeInactive);
 				ToLua.Push(L, transform);
 				result = 1;
 			}
@@ -193,8 +193,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 3);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			Transform parent = (Transform)ToLua.CheckObject<Transform>(L, 2);
-			bool recursive = LuaDLL.luaL_checkboolean(L, 3);
-			ArrayList o = uGUI_LuaManager.FindChilds(parent, recursive);
+			bool includeInactive = LuaDLL.luaL_checkboolean(L, 3);
+			ArrayList o = uGUI_LuaManager.FindChilds(parent, includeInactive);
 			// The ArrayList goes to Lua as a userdata object, not as a Lua table.
 			ToLua.PushObject(L, o);
 			result = 1;
@@ -268,8 +268,8 @@ public class uGUI_LuaManagerWrap
 				Transform btn = (Transform)ToLua.CheckObject<Transform>(L, 2);
 				string name = ToLua.CheckString(L, 3);
 				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
-				bool closeSound = LuaDLL.luaL_checkboolean(L, 5);
-				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func, closeSound);
+				bool includeInactive = LuaDLL.luaL_checkboolean(L, 5);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func, includeInactive);
 				result = 0;
 			}
 			else
@@ -439,9 +439,9 @@ public class uGUI_LuaManagerWrap
 		{
 			ToLua.CheckArgsCount(L, 3);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-			GameObject inputText = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
+			GameObject scrollRect = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
 			LuaFunction func = ToLua.CheckLuaFunction(L, 3);
-			uGUI_LuaManager.LuaToCSharpeScrollRectEvent(inputText, func);
+			uGUI_LuaManager.LuaToCSharpeScrollRectEvent(scrollRect, func);
 			result = 0;
 		}
 		catch (Exception e)
@@ -460,8 +460,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uIButtonObjInChildren = uGUI_LuaManager.GetUIButtonObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uIButtonObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUIButtonObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -480,8 +480,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uICustomButtonObjInChildren = uGUI_LuaManager.GetUICustomButtonObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uICustomButtonObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUICustomButtonObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -500,8 +500,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uIToggleObjInChildren = uGUI_LuaManager.GetUIToggleObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uIToggleObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUIToggleObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -525,8 +525,8 @@ public class uGUI_LuaManagerWrap
 			Camera cam = (Camera)ToLua.CheckObject(L, 4, typeof(Camera));
 			// The rectangle, the screen point and the camera are passed unchanged to the manager.
 			// The camera slot goes through CheckObject and must hold a Camera.
-			Vector3 vector = uGUI_LuaManager.ScreenPointToWorldPointInRectangle(rect, screenPoint, cam);
-			ToLua.Push(L, vector);
+			Vector3 o = uGUI_LuaManager.ScreenPointToWorldPointInRectangle(rect, screenPoint, cam);
+			ToLua.Push(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -547,8 +547,8 @@ public class uGUI_LuaManagerWrap
 			RectTransform rect = (RectTransform)ToLua.CheckObject(L, 2, typeof(RectTransform));
 			Vector2 screenPoint = ToLua.ToVector2(L, 3);
 			Camera cam = (Camera)ToLua.CheckObject(L, 4, typeof(Camera));
-			Vector2 vector = uGUI_LuaManager.ScreenPointToLocalPointInRectangle(rect, screenPoint, cam);
-			ToLua.Push(L, vector);
+			Vector2 o = uGUI_LuaManager.ScreenPointToLocalPointInRectangle(rect, screenPoint, cam);
+			ToLua.Push(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -1020,11 +1020,11 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 6);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector2 position = ToLua.ToVector2(L, 3);
-			Vector2 min = ToLua.ToVector2(L, 4);
-			Vector2 max = ToLua.ToVector2(L, 5);
-			Vector2 axis = ToLua.ToVector2(L, 6);
-			uGUI_LuaManager.SetRectTransformAnchors(go, position, min, max, axis);
+			Vector2 edgeSign = ToLua.ToVector2(L, 3);
+			Vector2 insets = ToLua.ToVector2(L, 4);
+			Vector2 anchorMin = ToLua.ToVector2(L, 5);
+			Vector2 anchorMax = ToLua.ToVector2(L, 6);
+			uGUI_LuaManager.SetRectTransformAnchors(go, edgeSign, insets, anchorMin, anchorMax);
 			result = 0;
 		}
 		catch (Exception e)
@@ -1084,20 +1084,20 @@ public class uGUI_LuaManagerWrap
 		try
 		{
 			// Eight slots are required: the manager, the panel, the start anchor Vector4, the
-			// axis, the target position, two numbers, and a completion callback. All of them are
+			// start position, the target position, two numbers, and a completion callback. All of them are
 			// mandatory.
 			ToLua.CheckArgsCount(L, 8);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-			GameObject kPanel = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector4 kPos = ToLua.ToVector4(L, 3);
-			Vector2 kAxis = ToLua.ToVector2(L, 4);
-			Vector2 kTargetPos = ToLua.ToVector2(L, 5);
+			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
+			Vector4 anchor = ToLua.ToVector4(L, 3);
+			Vector2 from = ToLua.ToVector2(L, 4);
+			Vector2 to = ToLua.ToVector2(L, 5);
 			// Both numeric arguments are narrowed from double to float.
-			float kDest = (float)LuaDLL.luaL_checknumber(L, 6);
-			float kD = (float)LuaDLL.luaL_checknumber(L, 7);
+			float time = (float)LuaDLL.luaL_checknumber(L, 6);
+			float delayTime = (float)LuaDLL.luaL_checknumber(L, 7);
 			// The callback is required. A nil here raises a Lua error before the tween starts.
-			LuaFunction kCallBackFunc = ToLua.CheckLuaFunction(L, 8);
-			uGUI_LuaManager.TweenMoveToRectTransformPos(kPanel, kPos, kAxis, kTargetPos, kDest, kD, kCallBackFunc);
+			LuaFunction endCall = ToLua.CheckLuaFunction(L, 8);
+			uGUI_LuaManager.TweenMoveToRectTransformPos(go, anchor, from, to, time, delayTime, endCall);
 			result = 0;
 		}
 		catch (Exception e)
@@ -1137,10 +1137,10 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector2 vector = ToLua.ToVector2(L, 3);
-			Vector2 vector2 = ToLua.ToVector2(L, 4);
+			Vector2 anchorMin = ToLua.ToVector2(L, 3);
+			Vector2 anchorMax = ToLua.ToVector2(L, 4);
 			// Returns the RectTransform the manager changed, so the script can keep adjusting it.
-			RectTransform o = uGUI_LuaManager.SetRectTransformStretch(go, vector, vector2);
+			RectTransform o = uGUI_LuaManager.SetRectTransformStretch(go, anchorMin, anchorMax);
 			ToLua.PushSealed<RectTransform>(L, o);
 			result = 1;
 		}
@@ -1283,7 +1283,7 @@ public class uGUI_LuaManagerWrap
 		try
 		{
 			int count = LuaDLL.lua_gettop(L);
-			// With four arguments the priority defaults to -1. With five, the priority is
+			// With four arguments the invoke count defaults to -1. With five, the count is
 			// truncated toward zero by the int cast, so 2.9 becomes 2 and -1.5 becomes -1.
 			if (count == 4)
 			{
@@ -1304,9 +1304,9 @@ public class uGUI_LuaManagerWrap
 				float interval = (float)LuaDLL.luaL_checknumber(L, 3);
 				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
 				// Lua numbers are doubles, and the cast drops the fraction. Values outside the int
-				// range do not give a defined priority.
-				int priority = (int)LuaDLL.luaL_checknumber(L, 5);
-				bool b = uGUI_LuaManager.AddRepeatFunction(name, interval, func, priority);
+				// range do not give a defined invoke count.
+				int expectInvokeCount = (int)LuaDLL.luaL_checknumber(L, 5);
+				bool b = uGUI_LuaManager.AddRepeatFunction(name, interval, func, expectInvokeCount);
 				LuaDLL.lua_pushboolean(L, b);
 				result = 1;
 			}

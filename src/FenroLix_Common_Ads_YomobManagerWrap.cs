@@ -313,11 +313,11 @@ public class FenroLix_Common_Ads_YomobManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			// ToObject does no type check, so a value that is not a Unity object makes the cast
 			// throw. That becomes a Lua error through the catch below.
-			UnityEngine.Object @object = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object object2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// Unity's overloaded == is used, so a destroyed object compares equal to null even
 			// though the C# reference still exists.
-			bool b = @object == object2;
+			bool b = arg0 == arg1;
 			LuaDLL.lua_pushboolean(L, b);
 			result = 1;
 		}

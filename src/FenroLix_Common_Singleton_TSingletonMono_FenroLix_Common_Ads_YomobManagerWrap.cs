@@ -61,9 +61,9 @@ public class FenroLix_Common_Singleton_TSingletonMono_FenroLix_Common_Ads_YomobM
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object @object = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object object2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool b = @object == object2;
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool b = arg0 == arg1;
 			LuaDLL.lua_pushboolean(L, b);
 			result = 1;
 		}

@@ -6,10 +6,6 @@ using UnityEngine.UI;
 
 public class uGUI_LuaManagerWrap
 {
-	public uGUI_LuaManagerWrap()
-	{
-	}
-
 	public static void Register(LuaState L)
 	{
 		// Registers uGUI_LuaManager under its singleton base, so scripts reach these methods

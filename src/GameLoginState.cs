@@ -9,7 +9,7 @@ using FenroLix.Common.Singleton;
 public class GameLoginState : GameState
 {
     private float loginProgress;
-    private float deltaTime;
+    private float elapsedTime;
     private float toProgressValue = 0.3f;
     public GameLoginState(GameStateController _controller, FenroLix.Common.State.GameStateEnum _enum) : base(_controller, _enum)
     {
@@ -21,7 +21,7 @@ public class GameLoginState : GameState
 
         LuaManager.Instance.Call("ShowLoadingUI");
         loginProgress = 0.0f;
-        deltaTime = 0.0f;
+        elapsedTime = 0.0f;
 
         LuaManager.Instance.Call("GameStateController.OnGameStateEnter_Login");
     }
@@ -36,17 +36,17 @@ public class GameLoginState : GameState
     {
         if (loginProgress < toProgressValue)
         {
-            deltaTime += Time.smoothDeltaTime;
+            elapsedTime += Time.smoothDeltaTime;
             // Steps roughly every 0.1 s; each step adds a tenth of toProgressValue (0.03), so the
             // bar reaches 0.3 in about ten steps, then stops sending updates.
-            if (deltaTime > 0.1f)
+            if (elapsedTime > 0.1f)
             {
                 loginProgress = loginProgress + toProgressValue / 1.0f * 0.1f;
                 // Clamp keeps float rounding from pushing the bar past toProgressValue.
                 loginProgress = Mathf.Clamp(loginProgress, 0.0f, toProgressValue);
                 LuaManager.Instance.Call<float>("OnUpdateLoadingUIProgress", loginProgress);
 
-                deltaTime = 0.0f;
+                elapsedTime = 0.0f;
             }
         }
 

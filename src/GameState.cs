@@ -35,8 +35,7 @@ public class GameState : StateBase
     /// </summary>
     public string GetMessage()
     {
-        string message = string.Format("<color=green>[state change] current state:{0}</color>", StateEnum.ToString());
-        return message;
+        return string.Format("<color=green>[state change] current state:{0}</color>", StateEnum.ToString());
     }
 
     public override void OnEnter(float time, object param)

@@ -6,10 +6,6 @@ using UnityEngine.UI;
 
 public class uGUI_LuaManagerWrap
 {
-	public uGUI_LuaManagerWrap()
-	{
-	}
-
 	public static void Register(LuaState L)
 	{
 		// Registers uGUI_LuaManager under its singleton base, so scripts reach these methods
@@ -95,9 +91,9 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			string name = ToLua.CheckString(L, 3);
-			string path = ToLua.CheckString(L, 4);
-			GameObject o = uGUI_LuaManager.CreateWindow(parent, name, path);
+			string windowName = ToLua.CheckString(L, 3);
+			string id = ToLua.CheckString(L, 4);
+			GameObject o = uGUI_LuaManager.CreateWindow(parent, windowName, id);
 			// PushSealed pushes GameObject as a sealed type. A null result reaches Lua as nil.
 			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
@@ -139,10 +135,10 @@ public class uGUI_LuaManagerWrap
 		{
 			// lua_gettop gives the argument count, the manager included, and that count picks the
 			// overload.
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Overloads are tried in order: a GameObject parent matches first, and this branch
-			// passes no recursive flag, so the manager's own default applies to it.
-			if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			// passes no includeInactive flag, so the manager's own default applies to it.
+			if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject parent = (GameObject)ToLua.ToObject(L, 2);
@@ -151,23 +147,23 @@ public class uGUI_LuaManagerWrap
 				ToLua.Push(L, transform);
 				result = 1;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Transform, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Transform, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform parent2 = (Transform)ToLua.ToObject(L, 2);
-				string name2 = ToLua.ToString(L, 3);
-				Transform transform2 = uGUI_LuaManager2.FindChild(parent2, name2, false);
-				ToLua.Push(L, transform2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform parent = (Transform)ToLua.ToObject(L, 2);
+				string name = ToLua.ToString(L, 3);
+				Transform transform = uGUI_LuaManager.FindChild(parent, name, false);
+				ToLua.Push(L, transform);
 				result = 1;
 			}
-			else if (num == 4)
+			else if (count == 4)
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform parent3 = (Transform)ToLua.CheckObject<Transform>(L, 2);
-				string name3 = ToLua.CheckString(L, 3);
-				bool recursive = LuaDLL.luaL_checkboolean(L, 4);
-				Transform transform3 = uGUI_LuaManager3.FindChild(parent3, name3, recursive);
-				ToLua.Push(L, transform3);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform parent = (Transform)ToLua.CheckObject<Transform>(L, 2);
+				string name = ToLua.CheckString(L, 3);
+				bool includeInactive = LuaDLL.luaL_checkboolean(L, 4);
+				Transform transform = uGUI_LuaManager.FindChild(parent, name, includeInactive);
+				ToLua.Push(L, transform);
 				result = 1;
 			}
 			else
@@ -193,8 +189,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 3);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			Transform parent = (Transform)ToLua.CheckObject<Transform>(L, 2);
-			bool recursive = LuaDLL.luaL_checkboolean(L, 3);
-			ArrayList o = uGUI_LuaManager.FindChilds(parent, recursive);
+			bool includeInactive = LuaDLL.luaL_checkboolean(L, 3);
+			ArrayList o = uGUI_LuaManager.FindChilds(parent, includeInactive);
 			// The ArrayList goes to Lua as a userdata object, not as a Lua table.
 			ToLua.PushObject(L, o);
 			result = 1;
@@ -233,10 +229,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// The three-argument form passes no child name, so the click is bound to the given
 			// object itself.
-			if (num == 3)
+			if (count == 3)
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject btn = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
@@ -244,32 +240,32 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, func);
 				result = 0;
 			}
-			else if (num == 4 && TypeChecker.CheckTypes<Transform, string, LuaFunction>(L, 2))
+			else if (count == 4 && TypeChecker.CheckTypes<Transform, string, LuaFunction>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform btn2 = (Transform)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform btn = (Transform)ToLua.ToObject(L, 2);
 				string name = ToLua.ToString(L, 3);
-				LuaFunction func2 = ToLua.ToLuaFunction(L, 4);
-				uGUI_LuaManager2.LuaToCSharpUIButtonClick(btn2, name, func2);
+				LuaFunction func = ToLua.ToLuaFunction(L, 4);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func);
 				result = 0;
 			}
-			else if (num == 4 && TypeChecker.CheckTypes<GameObject, string, LuaFunction>(L, 2))
+			else if (count == 4 && TypeChecker.CheckTypes<GameObject, string, LuaFunction>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				GameObject btn3 = (GameObject)ToLua.ToObject(L, 2);
-				string name2 = ToLua.ToString(L, 3);
-				LuaFunction func3 = ToLua.ToLuaFunction(L, 4);
-				uGUI_LuaManager3.LuaToCSharpUIButtonClick(btn3, name2, func3);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				GameObject btn = (GameObject)ToLua.ToObject(L, 2);
+				string name = ToLua.ToString(L, 3);
+				LuaFunction func = ToLua.ToLuaFunction(L, 4);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func);
 				result = 0;
 			}
-			else if (num == 5)
+			else if (count == 5)
 			{
-				uGUI_LuaManager uGUI_LuaManager4 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Transform btn4 = (Transform)ToLua.CheckObject<Transform>(L, 2);
-				string name3 = ToLua.CheckString(L, 3);
-				LuaFunction func4 = ToLua.CheckLuaFunction(L, 4);
-				bool closeSound = LuaDLL.luaL_checkboolean(L, 5);
-				uGUI_LuaManager4.LuaToCSharpUIButtonClick(btn4, name3, func4, closeSound);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Transform btn = (Transform)ToLua.CheckObject<Transform>(L, 2);
+				string name = ToLua.CheckString(L, 3);
+				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
+				bool includeInactive = LuaDLL.luaL_checkboolean(L, 5);
+				uGUI_LuaManager.LuaToCSharpUIButtonClick(btn, name, func, includeInactive);
 				result = 0;
 			}
 			else
@@ -439,9 +435,9 @@ public class uGUI_LuaManagerWrap
 		{
 			ToLua.CheckArgsCount(L, 3);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-			GameObject inputText = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
+			GameObject scrollRect = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
 			LuaFunction func = ToLua.CheckLuaFunction(L, 3);
-			uGUI_LuaManager.LuaToCSharpeScrollRectEvent(inputText, func);
+			uGUI_LuaManager.LuaToCSharpeScrollRectEvent(scrollRect, func);
 			result = 0;
 		}
 		catch (Exception e)
@@ -460,8 +456,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uIButtonObjInChildren = uGUI_LuaManager.GetUIButtonObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uIButtonObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUIButtonObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -480,8 +476,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uICustomButtonObjInChildren = uGUI_LuaManager.GetUICustomButtonObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uICustomButtonObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUICustomButtonObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -500,8 +496,8 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 2);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject parent = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			GameObject uIToggleObjInChildren = uGUI_LuaManager.GetUIToggleObjInChildren(parent);
-			ToLua.PushSealed<GameObject>(L, uIToggleObjInChildren);
+			GameObject o = uGUI_LuaManager.GetUIToggleObjInChildren(parent);
+			ToLua.PushSealed<GameObject>(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -525,8 +521,8 @@ public class uGUI_LuaManagerWrap
 			Camera cam = (Camera)ToLua.CheckObject(L, 4, typeof(Camera));
 			// The rectangle, the screen point and the camera are passed unchanged to the manager.
 			// The camera slot goes through CheckObject and must hold a Camera.
-			Vector3 vector = uGUI_LuaManager.ScreenPointToWorldPointInRectangle(rect, screenPoint, cam);
-			ToLua.Push(L, vector);
+			Vector3 o = uGUI_LuaManager.ScreenPointToWorldPointInRectangle(rect, screenPoint, cam);
+			ToLua.Push(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -547,8 +543,8 @@ public class uGUI_LuaManagerWrap
 			RectTransform rect = (RectTransform)ToLua.CheckObject(L, 2, typeof(RectTransform));
 			Vector2 screenPoint = ToLua.ToVector2(L, 3);
 			Camera cam = (Camera)ToLua.CheckObject(L, 4, typeof(Camera));
-			Vector2 vector = uGUI_LuaManager.ScreenPointToLocalPointInRectangle(rect, screenPoint, cam);
-			ToLua.Push(L, vector);
+			Vector2 o = uGUI_LuaManager.ScreenPointToLocalPointInRectangle(rect, screenPoint, cam);
+			ToLua.Push(L, o);
 			result = 1;
 		}
 		catch (Exception e)
@@ -785,12 +781,12 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Overload order matters for SetSprite. Each branch is chosen by argument count 3 plus
 			// the runtime type of the second and third arguments. An Image with a string loads the
 			// sprite by resource name. An Image with a Sprite or a Texture2D assigns the sprite
 			// directly. A GameObject with a string resolves the target through the GameObject.
-			if (num == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				Image img = (Image)ToLua.ToObject(L, 2);
@@ -798,28 +794,28 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetSprite(img, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Image, Sprite>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Image, Sprite>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Image img2 = (Image)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Image img = (Image)ToLua.ToObject(L, 2);
 				Sprite spr = (Sprite)ToLua.ToObject(L, 3);
-				uGUI_LuaManager2.SetSprite(img2, spr);
+				uGUI_LuaManager.SetSprite(img, spr);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager3 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager3.SetSprite(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetSprite(gameObject, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<Image, Texture2D>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<Image, Texture2D>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager4 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				Image img3 = (Image)ToLua.ToObject(L, 2);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				Image img = (Image)ToLua.ToObject(L, 2);
 				Texture2D texture = (Texture2D)ToLua.ToObject(L, 3);
-				uGUI_LuaManager4.SetSprite(img3, texture);
+				uGUI_LuaManager.SetSprite(img, texture);
 				result = 0;
 			}
 			else
@@ -900,10 +896,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// Same dispatch rule as SetSprite. An Image argument is tested before a GameObject
 			// argument, and anything else raises an "invalid arguments" Lua error.
-			if (num == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<Image, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				Image obj = (Image)ToLua.ToObject(L, 2);
@@ -911,12 +907,12 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetMaterial(obj, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager2.SetMaterial(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetMaterial(gameObject, resName);
 				result = 0;
 			}
 			else
@@ -980,10 +976,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// A SpriteRenderer argument is tested before a GameObject argument. Passing an Image
 			// here matches neither branch and raises a Lua error.
-			if (num == 3 && TypeChecker.CheckTypes<SpriteRenderer, string>(L, 2))
+			if (count == 3 && TypeChecker.CheckTypes<SpriteRenderer, string>(L, 2))
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				SpriteRenderer img = (SpriteRenderer)ToLua.ToObject(L, 2);
@@ -991,12 +987,12 @@ public class uGUI_LuaManagerWrap
 				uGUI_LuaManager.SetSpriteRenderer(img, resName);
 				result = 0;
 			}
-			else if (num == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
+			else if (count == 3 && TypeChecker.CheckTypes<GameObject, string>(L, 2))
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				GameObject gameObject = (GameObject)ToLua.ToObject(L, 2);
-				string resName2 = ToLua.ToString(L, 3);
-				uGUI_LuaManager2.SetSpriteRenderer(gameObject, resName2);
+				string resName = ToLua.ToString(L, 3);
+				uGUI_LuaManager.SetSpriteRenderer(gameObject, resName);
 				result = 0;
 			}
 			else
@@ -1020,11 +1016,11 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 6);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector2 position = ToLua.ToVector2(L, 3);
-			Vector2 min = ToLua.ToVector2(L, 4);
-			Vector2 max = ToLua.ToVector2(L, 5);
-			Vector2 axis = ToLua.ToVector2(L, 6);
-			uGUI_LuaManager.SetRectTransformAnchors(go, position, min, max, axis);
+			Vector2 edgeSign = ToLua.ToVector2(L, 3);
+			Vector2 insets = ToLua.ToVector2(L, 4);
+			Vector2 anchorMin = ToLua.ToVector2(L, 5);
+			Vector2 anchorMax = ToLua.ToVector2(L, 6);
+			uGUI_LuaManager.SetRectTransformAnchors(go, edgeSign, insets, anchorMin, anchorMax);
 			result = 0;
 		}
 		catch (Exception e)
@@ -1084,20 +1080,20 @@ public class uGUI_LuaManagerWrap
 		try
 		{
 			// Eight slots are required: the manager, the panel, the start anchor Vector4, the
-			// axis, the target position, two numbers, and a completion callback. All of them are
+			// start position, the target position, two numbers, and a completion callback. All of them are
 			// mandatory.
 			ToLua.CheckArgsCount(L, 8);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-			GameObject kPanel = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector4 kPos = ToLua.ToVector4(L, 3);
-			Vector2 kAxis = ToLua.ToVector2(L, 4);
-			Vector2 kTargetPos = ToLua.ToVector2(L, 5);
+			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
+			Vector4 anchor = ToLua.ToVector4(L, 3);
+			Vector2 from = ToLua.ToVector2(L, 4);
+			Vector2 to = ToLua.ToVector2(L, 5);
 			// Both numeric arguments are narrowed from double to float.
-			float kDest = (float)LuaDLL.luaL_checknumber(L, 6);
-			float kD = (float)LuaDLL.luaL_checknumber(L, 7);
+			float time = (float)LuaDLL.luaL_checknumber(L, 6);
+			float delayTime = (float)LuaDLL.luaL_checknumber(L, 7);
 			// The callback is required. A nil here raises a Lua error before the tween starts.
-			LuaFunction kCallBackFunc = ToLua.CheckLuaFunction(L, 8);
-			uGUI_LuaManager.TweenMoveToRectTransformPos(kPanel, kPos, kAxis, kTargetPos, kDest, kD, kCallBackFunc);
+			LuaFunction endCall = ToLua.CheckLuaFunction(L, 8);
+			uGUI_LuaManager.TweenMoveToRectTransformPos(go, anchor, from, to, time, delayTime, endCall);
 			result = 0;
 		}
 		catch (Exception e)
@@ -1137,10 +1133,10 @@ public class uGUI_LuaManagerWrap
 			ToLua.CheckArgsCount(L, 4);
 			uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 			GameObject go = (GameObject)ToLua.CheckObject(L, 2, typeof(GameObject));
-			Vector2 vector = ToLua.ToVector2(L, 3);
-			Vector2 vector2 = ToLua.ToVector2(L, 4);
+			Vector2 anchorMin = ToLua.ToVector2(L, 3);
+			Vector2 anchorMax = ToLua.ToVector2(L, 4);
 			// Returns the RectTransform the manager changed, so the script can keep adjusting it.
-			RectTransform o = uGUI_LuaManager.SetRectTransformStretch(go, vector, vector2);
+			RectTransform o = uGUI_LuaManager.SetRectTransformStretch(go, anchorMin, anchorMax);
 			ToLua.PushSealed<RectTransform>(L, o);
 			result = 1;
 		}
@@ -1282,10 +1278,10 @@ public class uGUI_LuaManagerWrap
 		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
-			// With four arguments the priority defaults to -1. With five, the priority is
+			int count = LuaDLL.lua_gettop(L);
+			// With four arguments the invoke count defaults to -1. With five, the count is
 			// truncated toward zero by the int cast, so 2.9 becomes 2 and -1.5 becomes -1.
-			if (num == 4)
+			if (count == 4)
 			{
 				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
 				string name = ToLua.CheckString(L, 2);
@@ -1297,17 +1293,17 @@ public class uGUI_LuaManagerWrap
 				LuaDLL.lua_pushboolean(L, b);
 				result = 1;
 			}
-			else if (num == 5)
+			else if (count == 5)
 			{
-				uGUI_LuaManager uGUI_LuaManager2 = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
-				string name2 = ToLua.CheckString(L, 2);
-				float interval2 = (float)LuaDLL.luaL_checknumber(L, 3);
-				LuaFunction func2 = ToLua.CheckLuaFunction(L, 4);
+				uGUI_LuaManager uGUI_LuaManager = (uGUI_LuaManager)ToLua.CheckObject<uGUI_LuaManager>(L, 1);
+				string name = ToLua.CheckString(L, 2);
+				float interval = (float)LuaDLL.luaL_checknumber(L, 3);
+				LuaFunction func = ToLua.CheckLuaFunction(L, 4);
 				// Lua numbers are doubles, and the cast drops the fraction. Values outside the int
-				// range do not give a defined priority.
-				int priority = (int)LuaDLL.luaL_checknumber(L, 5);
-				bool b2 = uGUI_LuaManager2.AddRepeatFunction(name2, interval2, func2, priority);
-				LuaDLL.lua_pushboolean(L, b2);
+				// range do not give a defined invoke count.
+				int expectInvokeCount = (int)LuaDLL.luaL_checknumber(L, 5);
+				bool b = uGUI_LuaManager.AddRepeatFunction(name, interval, func, expectInvokeCount);
+				LuaDLL.lua_pushboolean(L, b);
 				result = 1;
 			}
 			else

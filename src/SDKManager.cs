@@ -55,8 +55,8 @@ public class SDKManager : TSingleton<SDKManager>
     Action<string> dyncGetPhoneInfoCall;
     Action<string> saveImgPhotoToAlbumCall;
 
-    Dictionary<int,string> skdInfoDict = new Dictionary<int,string>();
-    Dictionary<int,Dictionary<string, string>> skdInfoSplitDict = new Dictionary<int, Dictionary<string, string>>();
+    Dictionary<int,string> sdkInfoDict = new Dictionary<int,string>();
+    Dictionary<int,Dictionary<string, string>> sdkInfoSplitDict = new Dictionary<int, Dictionary<string, string>>();
     string[] typeValueSplitCharacter = new string[] {MsgType.SplitCharacter4.ToString()};
     string[] msgNodeSplitCharacter = new string[] { MsgType.SplitCharacter5.ToString() };
 
@@ -70,7 +70,7 @@ public class SDKManager : TSingleton<SDKManager>
 
         // Only the raw dictionary is cleared, so parsed info from an earlier session can still be
         // read.
-        skdInfoDict.Clear();
+        sdkInfoDict.Clear();
 
         // Initialization finishes after 1.5 seconds or as soon as both replies arrive, whichever
         // happens first. The callback is set to null so it only fires once.
@@ -118,7 +118,7 @@ public class SDKManager : TSingleton<SDKManager>
     public string Req_PhoneInfo()
     {
         string msg;
-        if (skdInfoDict.TryGetValue(ID_PhoneInfo,out msg))
+        if (sdkInfoDict.TryGetValue(ID_PhoneInfo,out msg))
         {
             return msg;
         }
@@ -129,7 +129,7 @@ public class SDKManager : TSingleton<SDKManager>
     public string Req_LbsInfo()
     {
         string msg;
-        if (skdInfoDict.TryGetValue(ID_LbsInfo,out msg))
+        if (sdkInfoDict.TryGetValue(ID_LbsInfo,out msg))
         {
             return msg;
         }
@@ -222,8 +222,8 @@ public class SDKManager : TSingleton<SDKManager>
         switch (aType)
         {
             case ActionType.Ret_LBSPos: 
-                skdInfoDict[ID_LbsInfo] = msg;
-                skdInfoSplitDict[ID_LbsInfo] = StringToDict(msg);
+                sdkInfoDict[ID_LbsInfo] = msg;
+                sdkInfoSplitDict[ID_LbsInfo] = StringToDict(msg);
                 if (lbsLocationEndCall != null)   
                 {
                     lbsLocationEndCall(true);
@@ -232,8 +232,8 @@ public class SDKManager : TSingleton<SDKManager>
                 break;
 
             case ActionType.Ret_PhoneInfo: 
-                skdInfoDict[ID_PhoneInfo] = msg;
-                skdInfoSplitDict[ID_PhoneInfo] = StringToDict(msg);
+                sdkInfoDict[ID_PhoneInfo] = msg;
+                sdkInfoSplitDict[ID_PhoneInfo] = StringToDict(msg);
                 break;
 
             case ActionType.RetShare:
@@ -276,7 +276,7 @@ public class SDKManager : TSingleton<SDKManager>
 
         // This check runs after every reply, so any two entries in the dictionary are enough to
         // complete initialization.
-        if (skdInfoDict.Count >= ID_End)
+        if (sdkInfoDict.Count >= ID_End)
         {
             if (this.finishInitCall != null)
             {
@@ -357,9 +357,9 @@ public class SDKManager : TSingleton<SDKManager>
         string key = "languageName";
         // The default is "en" until the phone info contains languageName.
         string ret = "en";
-        if (skdInfoSplitDict.ContainsKey(ID_PhoneInfo))
+        if (sdkInfoSplitDict.ContainsKey(ID_PhoneInfo))
         {
-            Dictionary<string, string> languagesDict = skdInfoSplitDict[ID_PhoneInfo];
+            Dictionary<string, string> languagesDict = sdkInfoSplitDict[ID_PhoneInfo];
             if (languagesDict != null)
             {
                 string value;
@@ -377,7 +377,7 @@ public class SDKManager : TSingleton<SDKManager>
         string key = "countryName";
         string ret = string.Empty;
         Dictionary<string, string> phoneInfoDict;
-        if (skdInfoSplitDict.TryGetValue(ID_PhoneInfo, out phoneInfoDict) && phoneInfoDict != null)
+        if (sdkInfoSplitDict.TryGetValue(ID_PhoneInfo, out phoneInfoDict) && phoneInfoDict != null)
         {
             // If the key is missing, TryGetValue sets ret to null instead of leaving it empty.
             phoneInfoDict.TryGetValue(key, out ret);

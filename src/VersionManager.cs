@@ -50,7 +50,7 @@ public class VersionManager : TSingletonMono<VersionManager>
 
     float size;
 
-    float value;
+    float finishedSize;
 
     Action<string> onVersionChange;
 
@@ -60,7 +60,7 @@ public class VersionManager : TSingletonMono<VersionManager>
 
     Action<string, string> onProgress;
 
-    float temp;
+    float downloadedSize;
 
     float time;
 
@@ -79,7 +79,7 @@ public class VersionManager : TSingletonMono<VersionManager>
         this.RecordVersion = new VersionInfo();
         this.isDownload = false;
         this.size = 0f;
-        this.value = 0f;
+        this.finishedSize = 0f;
     }
 
     public Action<string> OnVersionChange {
@@ -111,12 +111,12 @@ public class VersionManager : TSingletonMono<VersionManager>
     {
         if(null != this.request && this.isDownload)
         {
-            this.temp = 0;
+            this.downloadedSize = 0;
             this.downValue = string.Empty;
             if(!this.request.isDone)
             {
-                temp = this.value + request.downloadedBytes;
-                downValue = (temp < 1024 * 1024) ? String.Format("{0}kb", (temp / 1024f).ToString("f1")) : String.Format("{0}M", (temp / (1024 * 1024f)).ToString("f1"));
+                downloadedSize = this.finishedSize + request.downloadedBytes;
+                downValue = (downloadedSize < 1024 * 1024) ? String.Format("{0}kb", (downloadedSize / 1024f).ToString("f1")) : String.Format("{0}M", (downloadedSize / (1024 * 1024f)).ToString("f1"));
 
                 if(null != this.onProgress)
                 {
@@ -370,7 +370,7 @@ public class VersionManager : TSingletonMono<VersionManager>
     /// </summary>
     IEnumerator DownloadServerFiles(Action<DownloadServerFilesState> downloadServerFilesCallback)
     {
-        this.value = 0f;
+        this.finishedSize = 0f;
         this.isDownload = true;
 
         foreach (var iter in this.downloadFileDic)
@@ -395,7 +395,7 @@ public class VersionManager : TSingletonMono<VersionManager>
                 File.Delete(fileName);
                 File.WriteAllBytes(fileName, this.request.downloadHandler.data);
                 this.request.Dispose();
-                this.value += iter.Value.fileSize;
+                this.finishedSize += iter.Value.fileSize;
             }
         }
 
@@ -447,8 +447,7 @@ public class VersionManager : TSingletonMono<VersionManager>
 
     public string GetAndroidHotpatchDir()
     {
-        var dir = "Main";
-        return dir;
+        return "Main";
     }
 
     public IEnumerator CopyFilesFromAppToSandboxHotpatch(string streamPath, Action callback = null)
@@ -465,9 +464,9 @@ public class VersionManager : TSingletonMono<VersionManager>
             {
                 continue;
             }
-            var tmp = item.Split(new char[] { '|' });
-            var fileFlag = int.Parse(tmp[1]);
-            item = tmp[0].Trim();
+            var parts = item.Split(new char[] { '|' });
+            var fileFlag = int.Parse(parts[1]);
+            item = parts[0].Trim();
 
             if(fileFlag == 1)
             {

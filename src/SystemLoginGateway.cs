@@ -186,12 +186,12 @@ public class SystemLoginGateway : TSingleton<SystemLoginGateway>
         }
     }
     /// <summary>
-    /// Despite the parameter name, infoUrl is the "notice" field from the reply. The downloaded
+    /// noticeUrl is the "notice" field from the reply. The downloaded
     /// bytes are decoded as UTF-8 and shown through the Lua ShowServerInfoDialogue function.
     /// </summary>
-    private void OnServerUnderMaintenance(int code,string infoUrl)
+    private void OnServerUnderMaintenance(int code,string noticeUrl)
     {
-        GeneralUtil.DownLoadTextFromCDN(infoUrl, (data) =>
+        GeneralUtil.DownLoadTextFromCDN(noticeUrl, (data) =>
         {
             var text = System.Text.Encoding.UTF8.GetString(data);
             LuaManager.Instance.Call("ShowServerInfoDialogue", text);

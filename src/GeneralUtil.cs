@@ -106,7 +106,7 @@ public static class GeneralUtil
     /// <summary>
     /// Unix time stamp in milliseconds to a UTC DateTime.
     /// </summary>
-    public static DateTime TimeStampsToDataTime(long timeStamp)
+    public static DateTime TimeStampsToDateTime(long timeStamp)
     {
         return UnixEpoch.AddMilliseconds(timeStamp);
     }

@@ -121,7 +121,7 @@ public class SystemTime:TSingleton<SystemTime>
     public DateTime GetCurrentServerDateTime()
     {
         var now = GetCurrentServerUniversalTime();
-        return GeneralUtil.TimeStampsToDataTime(now);
+        return GeneralUtil.TimeStampsToDateTime(now);
     }
 
     //获取本地当前时间。
@@ -138,7 +138,7 @@ public class SystemTime:TSingleton<SystemTime>
     //<returns></returns>
     public DateTime GetLocalZoneCustomDateTime(long universalTime)
     {
-        return GeneralUtil.TimeStampsToDataTime(universalTime).ToLocalTime();
+        return GeneralUtil.TimeStampsToDateTime(universalTime).ToLocalTime();
     }
 
     //<summary>
@@ -150,7 +150,7 @@ public class SystemTime:TSingleton<SystemTime>
     {
         // gap is added directly to the millisecond timestamp, so it must be given in milliseconds.
         var time = GetCurrentServerUniversalTime() + gap;
-        return GeneralUtil.TimeStampsToDataTime(time).ToLocalTime();
+        return GeneralUtil.TimeStampsToDateTime(time).ToLocalTime();
     }
 
     public string DateTimeToString(DateTime dt, string format)

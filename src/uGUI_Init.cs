@@ -545,17 +545,17 @@ public class uGUI_Init : TSingletonMono<uGUI_Init>
 
     }
 
-    public void StarToFindGameObject(ArrayList agrs)
+    public void StarToFindGameObject(ArrayList args)
     {
-        if (agrs != null && agrs.Count == 2)
+        if (args != null && args.Count == 2)
         {
             // An earlier search that is still polling stops.
             if (findCoroutine != null)
             {
                 StopCoroutine(findCoroutine);
             }
-            string objName = agrs[0] as string;
-            Action<GameObject> findFinishCallBack = agrs[1] as Action<GameObject>;
+            string objName = args[0] as string;
+            Action<GameObject> findFinishCallBack = args[1] as Action<GameObject>;
             findCoroutine = StartCoroutine(Find(objName, findFinishCallBack));
         }
         else

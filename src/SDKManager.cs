@@ -179,13 +179,13 @@ public class SDKManager : TSingleton<SDKManager>
         string fullPath = PathManager.GetImageFullPath(relaPath);
 
         // The copy and the album scan both use this fixed external-storage folder.
-        string mSharePath = "/mnt/sdcard/DCIM/touchworld"; 
-        if (!Directory.Exists(mSharePath)) 
+        string sharePath = "/mnt/sdcard/DCIM/touchworld"; 
+        if (!Directory.Exists(sharePath)) 
         {
-            Directory.CreateDirectory(mSharePath);
+            Directory.CreateDirectory(sharePath);
         }
 
-        string shareImagePath = mSharePath + "/" + fileName; 
+        string shareImagePath = sharePath + "/" + fileName; 
 
         try
         {

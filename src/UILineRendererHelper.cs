@@ -6,10 +6,10 @@ using UnityEngine.UI.Extensions;
 [DisallowMultipleComponent]
 public class UILineRendererHelper : MonoBehaviour
 {
-    private UILineRenderer uILineRenderer;
+    private UILineRenderer lineRenderer;
 
 	void Awake() {
-		uILineRenderer = GetComponent<UILineRenderer>();
+		lineRenderer = GetComponent<UILineRenderer>();
 	}
 
 	public void AddPoint(int x, int y) {
@@ -19,21 +19,21 @@ public class UILineRendererHelper : MonoBehaviour
 		};
 		// Each call copies the whole point array, so building an n-point line this way copies
 		// O(n²) points in total.
-		List<Vector2> points = new List<Vector2>(uILineRenderer.Points);
+		List<Vector2> points = new List<Vector2>(lineRenderer.Points);
 		points.Add(point);
-		uILineRenderer.Points = points.ToArray();
+		lineRenderer.Points = points.ToArray();
 	}
 
 	/// <summary>
 	/// Same as the integer overload, for a position that may be fractional.
 	/// </summary>
 	public void AddPoint(Vector2 pos) {
-		List<Vector2> points = new List<Vector2>(uILineRenderer.Points);
+		List<Vector2> points = new List<Vector2>(lineRenderer.Points);
 		points.Add(pos);
-		uILineRenderer.Points = points.ToArray();
+		lineRenderer.Points = points.ToArray();
 	}
 
 	public void Clear() {
-		uILineRenderer.Clear();
+		lineRenderer.Clear();
 	}
 }

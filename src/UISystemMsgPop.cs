@@ -5,7 +5,7 @@ using UnityEngine;
 public class UISystemMsgPop : MonoBehaviour {
     public GameObject prefabText;
 
-    private bool flagBegin;
+    private bool hasShown;
 
     /// <summary>
     /// x is the starting uniform scale and y the final one. PlayAutoHide uses each value on all
@@ -27,7 +27,7 @@ public class UISystemMsgPop : MonoBehaviour {
     {
         // Before the first Show, an empty list must not hide the panel. After that, the panel
         // hides itself once every notice has been removed.
-        if (!flagBegin)
+        if (!hasShown)
             return;
 
         if(textList.Count == 0)
@@ -38,15 +38,15 @@ public class UISystemMsgPop : MonoBehaviour {
 
     public void Show(string msg, bool common)
     {
-        GameObject obj = GameObject.Instantiate(prefabText) as GameObject;
+        GameObject obj = GameObject.Instantiate(prefabText);
 
-        UnityEngine.UI.Text textComponet = obj.GetComponentInChildren<UnityEngine.UI.Text>();
+        UnityEngine.UI.Text textComponent = obj.GetComponentInChildren<UnityEngine.UI.Text>();
 
-        textComponet.text = msg;
+        textComponent.text = msg;
 
         AddList(obj, common);
 
-        flagBegin = true;
+        hasShown = true;
 
         gameObject.SetActive(true);
     }

@@ -82,17 +82,17 @@ public class UserInputHandle : MonoBehaviour
 
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out tmpHit))
             {
-                ColliderChecker tmp_cc = tmpHit.transform.GetComponent<ColliderChecker>();
-                if (tmp_cc)
+                ColliderChecker upCC = tmpHit.transform.GetComponent<ColliderChecker>();
+                if (upCC)
                 {
-                    if (tmp_cc.ignoreUI || !IsPointerOverGameObject(Input.mousePosition))
+                    if (upCC.ignoreUI || !IsPointerOverGameObject(Input.mousePosition))
                     {
-                        tmp_cc.OnCCMouseUp();
+                        upCC.OnCCMouseUp();
                         // Press fires only when down and up land on the same checker, which makes
                         // a completed tap.
-                        if (lastMouseDownCC && tmp_cc == lastMouseDownCC)
+                        if (lastMouseDownCC && upCC == lastMouseDownCC)
                         {
-                            tmp_cc.OnCCMousePress();
+                            upCC.OnCCMousePress();
                         }
                     }
                 }

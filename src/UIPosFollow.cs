@@ -73,8 +73,8 @@ public class UIPosFollow : MonoBehaviour {
     /// <summary>
     /// Adds a new component on each call, with alwaysFollows on by default.
     /// </summary>
-    public static void AddFollow (GameObject tar, GameObject followTarget) {
-		UIPosFollow follow = tar.AddComponent<UIPosFollow>();
+    public static void AddFollow (GameObject follower, GameObject followTarget) {
+		UIPosFollow follow = follower.AddComponent<UIPosFollow>();
 		follow.target = followTarget.transform;
 	}
 }

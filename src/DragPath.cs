@@ -32,9 +32,9 @@ public class DragPath
         }
     }
 
-    public void SetPos(Vector2 _vector2, float _time)
+    public void SetPos(Vector2 _pos, float _time)
     {
-        TouchPos = _vector2;
+        TouchPos = _pos;
         Time = _time;
     }
 

@@ -72,8 +72,8 @@ public class ImageAdjuster : MonoBehaviour
             {
                 float w = width / image.pixelsPerUnit;
                 float h = height / image.pixelsPerUnit;
-                float Vx = w * baseScale.x;
-                float Vy = h * baseScale.y;
+                float scaledW = w * baseScale.x;
+                float scaledH = h * baseScale.y;
                 this.realAnchorMin = value;
 
                 // The value is treated as a centre point, so half the size is subtracted. For
@@ -82,8 +82,8 @@ public class ImageAdjuster : MonoBehaviour
                 tmpVect2.y = (value.y - h * 0.5f) * baseScale.y / parentRect.rect.height;
                 thisRect.anchorMin = tmpVect2;
 
-                tmpVect2.x = Vx / parentRect.rect.width + tmpVect2.x;
-                tmpVect2.y = Vy / parentRect.rect.height + tmpVect2.y;
+                tmpVect2.x = scaledW / parentRect.rect.width + tmpVect2.x;
+                tmpVect2.y = scaledH / parentRect.rect.height + tmpVect2.y;
                 thisRect.anchorMax = tmpVect2;
 
                 thisRect.offsetMin = Vector2.zero;

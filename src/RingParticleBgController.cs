@@ -18,7 +18,7 @@ public class RingParticleBgController : MonoBehaviour
     private Camera cam;
     private RectTransform rt;
     private Vector2 initPos;
-    private Vector2 tmpVector2;
+    private Vector2 touchLocalPos;
     private Vector2 offsetByTouch;
     private Vector2 offsetByAcceleration;
     private Vector2 toPos;
@@ -38,11 +38,11 @@ public class RingParticleBgController : MonoBehaviour
 
         if (RingCuttingGroup.Instance.touching)
         {
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRoot, Input.mousePosition, cam, out tmpVector2);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRoot, Input.mousePosition, cam, out touchLocalPos);
             // Points away from the touch relative to the canvas root's local origin. Only the
             // direction is kept, so its length is always deviateBaseByTouch; a touch exactly at
             // the origin gives no offset.
-            offsetByTouch = -tmpVector2.normalized * deviateBaseByTouch;
+            offsetByTouch = -touchLocalPos.normalized * deviateBaseByTouch;
         }
         else
         {

@@ -83,8 +83,8 @@ namespace UnityEngine.UI
             // An inner radius of 0 builds a filled sector fanned from one centre vertex instead of
             // a ring.
             bool isCircle = radiusRange.x <= 0;
-            var vertice1List = new List<UIVertex>(verticeCount);
-            var vertice2List = new List<UIVertex>(isCircle ? 1 : verticeCount);
+            var outerVertices = new List<UIVertex>(verticeCount);
+            var innerVertices = new List<UIVertex>(isCircle ? 1 : verticeCount);
             // Index layout: outer vertices are 0..n-1, followed by the inner vertices n..2n-1 or a
             // single centre vertex at the last index.
             var verticeMergeList = new List<UIVertex>(verticeCount + (isCircle ? 1 : verticeCount));
@@ -103,7 +103,7 @@ namespace UnityEngine.UI
                 // Maps the unit-circle point into 0..1 space centred on 0.5, then into the
                 // sprite's atlas rectangle, so the texture lines up with the full picture.
                 vertice.uv0 = ConvertUV( spriteUV, pos*radiusRange.y + new Vector2(0.5f, 0.5f));
-                vertice1List.Add(vertice);
+                outerVertices.Add(vertice);
                 verticeMergeList.Add(vertice);
             }
 
@@ -117,7 +117,7 @@ namespace UnityEngine.UI
                     vertice.position = pos * selfTrans.rect.width * radiusRange.x;
                     vertice.color = image.color;
                     vertice.uv0 = ConvertUV(spriteUV, pos * radiusRange.x + new Vector2(0.5f, 0.5f));
-                    vertice2List.Add(vertice);
+                    innerVertices.Add(vertice);
                     verticeMergeList.Add(vertice);
                 }
             }
@@ -127,7 +127,7 @@ namespace UnityEngine.UI
                 vertice.position = Vector2.zero;
                 vertice.color = image.color;
                 vertice.uv0 = ConvertUV(spriteUV, new Vector2(0.5f, 0.5f));
-                vertice2List.Add(vertice);
+                innerVertices.Add(vertice);
                 verticeMergeList.Add(vertice);
             }
 

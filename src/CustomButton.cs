@@ -10,8 +10,8 @@ using UnityEngine.Serialization;
  * */
 public class CustomButton : Selectable,IPointerClickHandler
 {
-    private Outline ol;//自定义Button中 Text 的 Outline 描边 组件
-    private Shadow sh;// 自定义Button中 Text 的 Shadow 阴影 组件
+    private Outline outline;//自定义Button中 Text 的 Outline 描边 组件
+    private Shadow shadow;// 自定义Button中 Text 的 Shadow 阴影 组件
 
     public Color TextColorNormal;// Button 在未操作状态时 Text 的颜色
     public Color TextColorDisabled;// Button 在禁用状态时 Text 的颜色
@@ -90,24 +90,24 @@ public class CustomButton : Selectable,IPointerClickHandler
 
         // The Outline is looked up on every transition and added once if absent, so it always
         // exists after the first state change; enableOutline only toggles it.
-        ol = btnText.GetComponent<Outline>();
+        outline = btnText.GetComponent<Outline>();
 
         //初始化Outline 描边组件
-        if (ol == null)
+        if (outline == null)
         {
-            ol = btnText.gameObject.AddComponent<Outline>();
+            outline = btnText.gameObject.AddComponent<Outline>();
         }
-        ol.enabled = enableOutline;
-        ol.effectDistance = outlineDistance;
+        outline.enabled = enableOutline;
+        outline.effectDistance = outlineDistance;
         // Only Normal and Disabled have colours; Highlighted, Pressed and Selected keep whatever
         // colour was last set.
         switch (state)
         {
             case SelectionState.Normal:
-                ol.effectColor = outLineColorNormal;
+                outline.effectColor = outLineColorNormal;
                 break;
             case SelectionState.Disabled:
-                ol.effectColor = outLineColorDisabled;
+                outline.effectColor = outLineColorDisabled;
                 break;
 
         }
@@ -119,21 +119,21 @@ public class CustomButton : Selectable,IPointerClickHandler
 
         // Outline derives from Shadow in Unity UI, so with an Outline already present this lookup
         // may return it rather than a separate Shadow component.
-        sh = btnText.GetComponent<Shadow>();
+        shadow = btnText.GetComponent<Shadow>();
         //初始化 Shadow 阴影组件
-        if (sh == null)
+        if (shadow == null)
         {
-            sh = btnText.gameObject.AddComponent<Shadow>();
+            shadow = btnText.gameObject.AddComponent<Shadow>();
         }
-        sh.enabled = enableShadow;
-        sh.effectDistance = shadowDistance;
+        shadow.enabled = enableShadow;
+        shadow.effectDistance = shadowDistance;
         switch (state)
         {
             case SelectionState.Normal:
-                sh.effectColor = shadowColorNormal;
+                shadow.effectColor = shadowColorNormal;
                 break;
             case SelectionState.Disabled:
-                sh.effectColor = shadowColorDisabled;
+                shadow.effectColor = shadowColorDisabled;
                 break;
         }
     }

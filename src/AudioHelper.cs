@@ -36,7 +36,7 @@ public class AudioHelper : TSingletonMono<AudioHelper>
         }
 
         // Any stored value other than exactly "True" mutes.
-        MusicPlayer.SetMusicMute(PlayerPrefs.GetString("Audio_Music_Value", "True") == "True" ? false : true);
+        MusicPlayer.SetMusicMute(PlayerPrefs.GetString("Audio_Music_Value", "True") != "True");
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ public class AudioHelper : TSingletonMono<AudioHelper>
 
 
         // Same rule as music: only "True" keeps sound effects audible.
-        MusicPlayer.SetSoundEffectMute(PlayerPrefs.GetString("Audio_Sound_Effect_Value", "True") == "True" ? false : true);
+        MusicPlayer.SetSoundEffectMute(PlayerPrefs.GetString("Audio_Sound_Effect_Value", "True") != "True");
     }
 
     /// <summary>

@@ -127,14 +127,14 @@ public class ImageHelper : Image
         triCount = (short)(triangles.Length / 3);
 
         Vector2 center = sprite.bounds.center;
-        Vector2 size = new Vector2(1.0f / sprite.bounds.size.x, 1.0f / sprite.bounds.size.y);
+        Vector2 invSize = new Vector2(1.0f / sprite.bounds.size.x, 1.0f / sprite.bounds.size.y);
 
         for (int i = 0; i < count; ++i)
         {
             // The sprite vertices are normalized to 0..1 within the bounds, then placed into the
             // drawn rect. A vertex at the bounds centre maps to x 0.5.
-            float x = (sprite.vertices[i].x - center.x) * size.x + 0.5f;
-            float y = (sprite.vertices[i].y - center.y) * size.y + 0.5f;
+            float x = (sprite.vertices[i].x - center.x) * invSize.x + 0.5f;
+            float y = (sprite.vertices[i].y - center.y) * invSize.y + 0.5f;
             vertices[i] = new Vector2(Mathf.Lerp(spriteV1.x, spriteV2.x, x), Mathf.Lerp(spriteV1.y, spriteV2.y, y));
         }
     }

@@ -114,11 +114,11 @@ public class ImageHelper : Image
         }
 
         // Quad corners 0 and 2 are taken as the opposite rect corners from the base Image mesh.
-        UIVertex corner1 = new UIVertex();
-        toFill.PopulateUIVertex(ref corner1, 0);
-        Vector2 spriteV1 = corner1.position;
-        toFill.PopulateUIVertex(ref corner1, 2);
-        Vector2 spriteV2 = corner1.position;
+        UIVertex corner = new UIVertex();
+        toFill.PopulateUIVertex(ref corner, 0);
+        Vector2 rectMin = corner.position;
+        toFill.PopulateUIVertex(ref corner, 2);
+        Vector2 rectMax = corner.position;
         int count = sprite.vertices.Length;
         vertices = new Vector2[count];
 
@@ -135,7 +135,7 @@ public class ImageHelper : Image
             // drawn rect. A vertex at the bounds centre maps to x 0.5.
             float x = (sprite.vertices[i].x - center.x) * invSize.x + 0.5f;
             float y = (sprite.vertices[i].y - center.y) * invSize.y + 0.5f;
-            vertices[i] = new Vector2(Mathf.Lerp(spriteV1.x, spriteV2.x, x), Mathf.Lerp(spriteV1.y, spriteV2.y, y));
+            vertices[i] = new Vector2(Mathf.Lerp(rectMin.x, rectMax.x, x), Mathf.Lerp(rectMin.y, rectMax.y, y));
         }
     }
 

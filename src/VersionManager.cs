@@ -386,14 +386,14 @@ public class VersionManager : TSingletonMono<VersionManager>
             }
             else
             {
-                var fileName = Globals.SandboxHotpatch + "/" + iter.Value.filePath;
-                var path = Path.GetDirectoryName(fileName);
+                var localFilePath = Globals.SandboxHotpatch + "/" + iter.Value.filePath;
+                var path = Path.GetDirectoryName(localFilePath);
                 if(!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                 }
-                File.Delete(fileName);
-                File.WriteAllBytes(fileName, this.request.downloadHandler.data);
+                File.Delete(localFilePath);
+                File.WriteAllBytes(localFilePath, this.request.downloadHandler.data);
                 this.request.Dispose();
                 this.finishedSize += iter.Value.fileSize;
             }

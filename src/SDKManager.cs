@@ -359,11 +359,11 @@ public class SDKManager : TSingleton<SDKManager>
         string ret = "en";
         if (sdkInfoSplitDict.ContainsKey(ID_PhoneInfo))
         {
-            Dictionary<string, string> languagesDict = sdkInfoSplitDict[ID_PhoneInfo];
-            if (languagesDict != null)
+            Dictionary<string, string> phoneInfoDict = sdkInfoSplitDict[ID_PhoneInfo];
+            if (phoneInfoDict != null)
             {
                 string value;
-                if (languagesDict.TryGetValue(key, out value))
+                if (phoneInfoDict.TryGetValue(key, out value))
                 {
                     ret = value;
                 }
